@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AimingGuideViewController : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

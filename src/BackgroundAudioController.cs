@@ -1,0 +1,105 @@
+using UnityEngine;
+
+public class BackgroundAudioController : MonoBehaviour
+{
+    public AudioSource DefaultAudioSource;
+    public AudioSource AudioSource;
+    public AudioClip[] LoudAudioClip;
+
+    public AudioSource SilentAudioSource;
+    public AudioClip[] SilentAudioClip;
+    public float TingSoundDelay;
+    public AudioClip TingAudioClip;
+    public AudioClip ReadyAudioClip;
+
+    void Start ()
+    {
+        AudioSource.volume = 1.0f;
+        AudioSource.Stop();
+        AudioSource.clip = LoudAudioClip[Random.Range(0, LoudAudioClip.Length)];
+		AudioSource.Play();
+
+        SilentAudioSource.volume = 0.0f;
+        SilentAudioSource.Stop();
+        SilentAudioSource.clip = SilentAudioClip[Random.Range(0, SilentAudioClip.Length)];
+        SilentAudioSource.Play();
+        UpdateSound();
+    }
+
+    private static BackgroundAudioController _i;
+    public static BackgroundAudioController i
+    {
+        get
+        {
+            if (_i == null) { 
+                Init();
+            }
+            return _i;
+        }
+    }
+
+    public static void Init()
+    {
+        if(_i == null)
+        {
+            _i = GameObject.Instantiate(Resources.Load<BackgroundAudioController>("Background Music"), null);
+            DontDestroyOnLoad(_i.gameObject);
+        }
+    }
+
+	bool Enable = true;
+	public void EnableSound(bool Enable)
+	{
+		this.Enable = Enable;
+        UpdateSound(Enable ? VolumeUpDuration : VolumeDownDuration, Enable ? VolumeUpCurve : VolumeDownCurve);
+	}
+
+    public float VolumeUpDuration;
+    public AnimationCurve VolumeUpCurve;
+    public float VolumeDownDuration;
+    public AnimationCurve VolumeDownCurve;
+    TweenAction TweenAction;
+    TweenAction TweenSilentAction;
+    void UpdateSound(float _duration = 0.3f, AnimationCurve curve = null)
+    {
+        if (TweenAction != null)
+        {
+            Destroy(TweenAction);
+        }
+        float duration = _duration;
+        float delay = Enable ? _duration : 0f;
+        float volumeTo = 0.0f;
+        float SilentVolumeTo = 0.2f;
+        if (Enable)
+        {
+            volumeTo = 0.7f;
+            SilentVolumeTo = 0.0f;
+        }
+        else
+        {
+            volumeTo = 0.0f;
+            SilentVolumeTo = 0.2f;
+        }
+        float currentVolume = AudioSource.volume;
+        float currentVolumeSilent = SilentAudioSource.volume;
+        TweenAction = global::TweenAction.addTweenAction(gameObject, (value) =>
+        {
+            AudioSource.volume = Mathf.Lerp(currentVolume, volumeTo, value);
+        }, new Vector2(0, 1), duration).ignoreTimeScale(true);
+        TweenAction.clampDeltaTime = 0.03f;
+        TweenSilentAction = global::TweenAction.addTweenAction(gameObject, (value) =>
+        {
+            SilentAudioSource.volume = Mathf.Lerp(currentVolumeSilent, SilentVolumeTo, value);
+        }, new Vector2(0, 1), duration).ignoreTimeScale(true);
+        TweenSilentAction.clampDeltaTime = 0.03f;
+    }
+
+    public void PlayTing()
+    {
+        DefaultAudioSource.PlayOneShot(TingAudioClip);
+    }
+    public void PlayReady()
+    {
+        DefaultAudioSource.PlayOneShot(ReadyAudioClip);
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
+using UnityEngine.EventSystems;
+
+public class BarrierRotateController : MonoBehaviour
+{
+    public Animator Anim;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    public void End()
+    {
+        Anim.SetBool("End", true);
+    }
+
+    public void Destroy()
+    {
+        UnityEngine.Object.Destroy(gameObject);
+    }
+}

@@ -1,0 +1,23 @@
+/*
+ * Reads a loaded custom template ad's identifier and assets by key, and reports clicks and
+ * impressions back through the same client.
+ */
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Common
+{
+    public interface ICustomNativeTemplateClient
+    {
+        string GetTemplateId();
+
+        byte[] GetImageByteArray(string key);
+
+        List<string> GetAvailableAssetNames();
+
+        string GetText(string key);
+
+        void PerformClick(string assetName);
+
+        void RecordImpression();
+    }
+}

@@ -1,0 +1,30 @@
+/*
+ * Running statistics for one level. In these scripts, only Score, KilledStickman and HeadShot
+ * change, and the scene controller updates them on each kill.
+ */
+using System;
+using UnityEngine;
+
+public class LevelPlayingScoreManager : MonoBehaviour
+{
+    [NonSerialized]
+    public int Score;
+    [NonSerialized]
+    public int KilledStickman;
+    [NonSerialized]
+    public int MaxKillStreak;
+    [NonSerialized]
+    public int CurrentKillStreak;
+    [NonSerialized]
+    public int ShotArrow;
+    [NonSerialized]
+    public int HitArrow;
+    [NonSerialized]
+    public int HeadShot;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class RightHandDetectCallback : MonoBehaviour
+{
+	public UnityEvent onRightHand;
+
+	void Awake ()
+	{
+		if (!GamePref.isLeftHand ()) {
+			onRightHand.Invoke ();
+		}
+		Destroy (this);
+	}
+
+	public void Destroy(Object gameObject){ 
+
+		Object.Destroy (gameObject);
+
+	}
+}

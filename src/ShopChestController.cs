@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShopChestController : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class TriggerCallback2D : ColliderCallbackInterface
+{
+    public class TriggerEvent2D : UnityEngine.Events.UnityEvent<GameObject, Collider2D> { }
+
+    public TriggerEvent2D onTriggerEnter = new TriggerEvent2D();
+    public TriggerEvent2D onTriggerStay = new TriggerEvent2D();
+    public TriggerEvent2D onTriggerExit = new TriggerEvent2D();
+
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        if (ComponentCallbackFunction.isInvokable(this, coll))
+            onTriggerEnter.Invoke(this.gameObject, coll);
+    }
+
+    void OnTriggerStay2D(Collider2D coll)
+    {
+        if (ComponentCallbackFunction.isInvokable(this, coll))
+            onTriggerStay.Invoke(this.gameObject, coll);
+    }
+
+    void OnTriggerExit2D(Collider2D coll)
+    {
+        if (ComponentCallbackFunction.isInvokable(this, coll))
+            onTriggerExit.Invoke(this.gameObject, coll);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UnityBoneFolower : MonoBehaviour
+{
+    public SkeletonBone SkeletonBone;
+
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WeaponRegister : MonoBehaviour
+{
+    public int Identity;
+    void Start()
+    {
+    }
+}
