@@ -1,0 +1,18 @@
+// Stand-in for NativeShare: Share records what would go to the platform's share sheet (in shares,
+// read by tests) and logs it; no app is opened.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NativeShare
+{
+    public static readonly List<NativeShare> shares = new List<NativeShare>();
+
+    public string body, filePath, url, subject, mimeType, chooserText;
+    public bool chooser;
+
+    public static void Share(string body, string filePath, string url, string subject, string mimeType, bool chooser, string chooserText)
+    {
+        shares.Add(new NativeShare { body = body, filePath = filePath, url = url, subject = subject, mimeType = mimeType, chooser = chooser, chooserText = chooserText });
+        Debug.Log("Share (" + mimeType + "): " + body + (string.IsNullOrEmpty(filePath) ? "" : " with " + filePath));
+    }
+}
