@@ -4,13 +4,12 @@ using UnityEngine;
 public static class InterstitialAds
 {
     static InterstitialAd interstitial;
-    static float lastShowTime;
-    static bool hasShown;
+    static float lastShowTime = float.NegativeInfinity;
 
     // Shows an interstitial only when the given seconds of real time have passed since the last one.
     public static void LimitedShow(float seconds)
     {
-        if (hasShown && Time.realtimeSinceStartup - lastShowTime < seconds) return;
+        if (Time.realtimeSinceStartup - lastShowTime < seconds) return;
         if (interstitial == null)
         {
             interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
@@ -18,7 +17,6 @@ public static class InterstitialAds
         }
         if (!interstitial.IsLoaded()) return;
         interstitial.Show();
-        hasShown = true;
         lastShowTime = Time.realtimeSinceStartup;
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
