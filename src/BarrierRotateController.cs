@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Rendering;
 using UnityEngine.EventSystems;
 
 public class BarrierRotateController : MonoBehaviour

@@ -75,7 +75,8 @@ namespace UnityEngine
     }
 
     /// <summary>Blank placeholders for the game's art and sound: they carry a name only.</summary>
-    public class Texture : Object { public int width, height; }
+    public class Texture : Object { public int width, height; public TextureWrapMode wrapMode; }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
@@ -93,7 +94,7 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
     }
     public class AudioClip : Object { public float length; }
-    public class Material : Object { public Color color = Color.white; }
+    public class Material : Object { public Color color = Color.white; public Vector2 mainTextureScale = Vector2.one, mainTextureOffset; }
     public class Mesh : Object { }
     public class PhysicsMaterial2D : Object { public float bounciness, friction = 0.4f; }
 

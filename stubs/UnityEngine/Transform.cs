@@ -154,6 +154,8 @@ namespace UnityEngine
             Walk(includeInactive).Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Walk(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
+            Walk(includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type)
         {
