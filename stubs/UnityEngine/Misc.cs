@@ -1,21 +1,28 @@
-// Stand-in for the Unity engine (UnityEngine): the web request (no network here), screen capture and
+// Stand-in for the Unity engine (UnityEngine): the web request (a real HTTP request), screen capture and
 // immediate-mode GUI layout (nothing is drawn).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>A web request that ends at once with an error: the stand-in engine has no network.</summary>
+    /// <summary>A real HTTP GET (through the system's or HttpClient.DefaultProxy's proxy); it is done when the answer or an error arrives.</summary>
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
+        readonly System.Threading.Tasks.Task<byte[]> request;
         public string url { get; }
-        public WWW(string url) { this.url = url; }
 
-        public string error => "Cannot connect to destination host: the stand-in engine has no network";
-        public string text => "";
-        public byte[] bytes => new byte[0];
-        public bool isDone => true;
-        public override bool keepWaiting => false;
+        public WWW(string url)
+        {
+            this.url = url;
+            var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+            request = client.GetByteArrayAsync(url);
+        }
+
+        public bool isDone => request.IsCompleted;
+        public override bool keepWaiting => !isDone;
+        public string error => !isDone ? null : request.IsFaulted ? request.Exception.GetBaseException().Message : request.IsCanceled ? "Request timeout" : null;
+        public byte[] bytes => isDone && error == null ? request.Result : new byte[0];
+        public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public void Dispose() { }
     }
 
