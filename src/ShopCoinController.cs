@@ -7,7 +7,6 @@
  * them removed.
  */
 using System.Linq;
-using UnityEngine.UI.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -161,6 +160,7 @@ public class ShopCoinController : MonoBehaviour
         }
     }
 
+    public enum type { saveMe = 1 }
     public void show(int id = 1)
     {
         if(PreferWeaponID >= 0)
