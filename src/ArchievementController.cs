@@ -62,8 +62,8 @@ public class ArchievementController : MonoBehaviour {
 		AchievementItemController targetItem = GetComponentsInChildren<AchievementItemController> ().Where (item => item.IsClaimable).FirstOrDefault();
 		if (targetItem != null){
 			TweenAction[] tempPositionActions = GetComponents<TweenAction> ();
-			foreach (TweenAction action in tempPositionActions)
-				Destroy (action);
+			foreach (TweenAction tempAction in tempPositionActions)
+				Destroy (tempAction);
 
 			float height = targetItem.RectTransform.TransformVector (targetItem.RectTransform.rect.size).y;
 			float top = ScrollRect.content.TransformPoint (ScrollRect.content.rect.max).y - height/2;

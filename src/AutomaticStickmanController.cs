@@ -64,7 +64,7 @@ public class AutomaticStickmanController : MonoBehaviour
     }
     void orderShot()
     {
-        string sceneName = SceneManager.GetActiveScene().name;
+        string sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         if (sceneName.Contains("PlayingScene") && !PlayingSceneController.playing)
             return;
         updateRival();

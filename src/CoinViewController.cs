@@ -6,7 +6,6 @@
 using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
 public class CoinViewController : MonoBehaviour
 {

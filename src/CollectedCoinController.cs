@@ -4,7 +4,6 @@
  * ignore time scale.
  */
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
 public class CollectedCoinController : MonoBehaviour
 {

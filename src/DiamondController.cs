@@ -7,7 +7,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using System;
 public class DiamondController : MonoBehaviour
 {

@@ -362,7 +362,7 @@ public class DragConsoleController : MonoBehaviour
         pointer_end.localPosition = stop;
         
         line.anchoredPosition = start;
-        line.transform.localRotation = UniversalFunc.vector2toQuaternion(dir);
+        line.transform.localRotation = UniversalFunc.vector2toQuaternion(dir, 0f);
 
         line.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, dir.magnitude);
         

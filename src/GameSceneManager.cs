@@ -6,7 +6,7 @@ public static class GameSceneManager
     public static void playingScene()
     {
         freeMemory();
-        SceneManager.LoadScene("PlayingScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("PlayingScene");
     }
 
     public static void trialScene(int weaponID, int armorID)
@@ -15,42 +15,42 @@ public static class GameSceneManager
         TrialSceneController.armorID = armorID;
         
         freeMemory();
-        SceneManager.LoadScene("WeaponTrial");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("WeaponTrial");
     }
 
     public static void startMenu()
     {
         freeMemory();
-        SceneManager.LoadScene("StartScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
     }
 
     public static void twoPlayer()
     {
         freeMemory();
-        SceneManager.LoadScene("TwoPlayer");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("TwoPlayer");
     }
 
     public static void LevelPlaying()
     {
         freeMemory();
-        SceneManager.LoadScene("LevelPlaying");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("LevelPlaying");
     }
 
     public static void onlinePlay()
     {
         freeMemory();
-        SceneManager.LoadScene("OnlinePlay");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("OnlinePlay");
     }
 
     public static void resetCurrentScene()
     {
-        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex, LoadSceneMode.Single);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex, LoadSceneMode.Single);
     }
 
     public static void spin()
     {
         freeMemory();
-        SceneManager.LoadScene("Spin Reward");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Spin Reward");
     }
 
     public static void freeMemory()

@@ -62,7 +62,7 @@ public class ItemSpawnController : MonoBehaviour
 
     private Transform genNewitem(Transform item)
     {
-        var scene = SceneManager.GetActiveScene();
+        var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
         if (scene.name.Contains("PlayingScene") && !PlayingSceneController.playing)
             return null;
         

@@ -1,5 +1,3 @@
-using EasyMobile;
-using Stores;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

@@ -117,7 +117,7 @@ public class SaveMeMenuController : MonoBehaviour{
     {
         foreach (CoinViewController coinViewController in FindObjectsOfType<CoinViewController>())
         {
-            coinViewController.updateUI(0, updateTime:0.6f);
+            coinViewController.updateUI(0, duration:0.6f);
         }
     }
 

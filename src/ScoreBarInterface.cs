@@ -6,5 +6,5 @@ using UnityEngine;
 public interface ScoreBarInterface {
 
     void initValue(int score);
-    void addScore(int score,Vector2 scoreFrom);
+    void addScore(int score,Vector2 scoreFrom = default);
 }

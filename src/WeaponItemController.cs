@@ -184,7 +184,7 @@ public class WeaponItemController : MonoBehaviour {
         {
             if (success)
             {
-                GameSceneManager.trialScene(WeaponID);
+                GameSceneManager.trialScene(WeaponID, 0);
             }
         });
     }
