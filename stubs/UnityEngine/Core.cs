@@ -137,6 +137,8 @@ namespace UnityEngine
                 string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
                 if (file != null) return assets[path] = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             }
+            string assetFile = Path.Combine(root, path + ".asset");
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && File.Exists(assetFile)) return assets[path] = LoadAsset(assetFile, type);
             if (placeholders.Contains(type))
             {
                 var blank = (Object)Activator.CreateInstance(type, true);
@@ -144,6 +146,19 @@ namespace UnityEngine
                 return assets[path] = blank;
             }
             return null;
+        }
+
+        /// <summary>A ScriptableObject asset: a JSON file naming its class in "m_Script", a reference to another asset given as its Resources path.</summary>
+        static Object LoadAsset(string file, Type type)
+        {
+            string json = File.ReadAllText(file);
+            string script = JsonDocument.Parse(json).RootElement.GetProperty("m_Script").GetString();
+            Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(x => x != null);
+            if (t == null || !type.IsAssignableFrom(t)) return null;
+            var asset = ScriptableObject.CreateInstance(t);
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            JsonUtility.FromJsonOverwrite(json, asset);
+            return asset;
         }
 
         public static Object[] FindObjectsOfTypeAll(Type type) =>
@@ -262,6 +277,7 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint = false)
         {
             if (obj == null) return "";
+            if (obj is Array) return "{}";
             using var stream = new MemoryStream();
             using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint }))
                 WriteObject(w, obj);
@@ -308,6 +324,8 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)
         {
+            if (string.IsNullOrEmpty(json)) return null;
+            if (type.IsArray || type.IsPrimitive || type == typeof(string)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             object obj = Activator.CreateInstance(type, true);
             FromJsonOverwrite(json, obj);
             return obj;
@@ -332,7 +350,7 @@ namespace UnityEngine
             if (type == typeof(bool)) return e.ValueKind == JsonValueKind.True;
             if (type.IsEnum) return Enum.ToObject(type, e.GetInt64());
             if (type.IsPrimitive) return Convert.ChangeType(e.GetDouble(), type);
-            if (typeof(Object).IsAssignableFrom(type)) return existing;
+            if (typeof(Object).IsAssignableFrom(type)) return e.ValueKind == JsonValueKind.String ? Resources.Load(e.GetString(), type) : existing;
             if (type.IsArray || typeof(IList).IsAssignableFrom(type))
             {
                 Type et = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
