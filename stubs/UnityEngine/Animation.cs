@@ -45,10 +45,11 @@ namespace UnityEngine
         [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
         [SerializeField] List<string> m_Names = new List<string>();
         List<AnimationState> states;
-        readonly List<(string name, QueueMode mode)> queued = new List<(string, QueueMode)>();
+        readonly List<string> queued = new List<string>();
         float syncedAt;
 
-        // A blank clip (no curves) has no length and the default wrap mode.
+        // A blank clip (no curves) has no length and the default wrap mode. Once AnimationClip
+        // carries length and wrapMode these read them.
         internal static float Length(AnimationClip clip) => 0;
         static WrapMode ClipWrapMode(AnimationClip clip) => WrapMode.Default;
 
@@ -83,10 +84,10 @@ namespace UnityEngine
             while (queued.Count > 0 && !states.Any(s => s.playing)) StartQueued(queued[0]);
         }
 
-        void StartQueued((string name, QueueMode mode) q)
+        void StartQueued(string name)
         {
-            queued.Remove(q);
-            AnimationState s = this[q.name];
+            queued.Remove(name);
+            AnimationState s = this[name];
             if (s == null) return;
             s.rawTime = 0;
             s.playing = true;
@@ -141,8 +142,8 @@ namespace UnityEngine
         public void PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers)
         {
             Sync();
-            if (queue == QueueMode.PlayNow) StartQueued((animation, queue));
-            else queued.Add((animation, queue));
+            if (queue == QueueMode.PlayNow) StartQueued(animation);
+            else queued.Add(animation);
             Sync();
         }
 
@@ -156,7 +157,7 @@ namespace UnityEngine
         public void Stop(string name)
         {
             Sync();
-            queued.RemoveAll(q => q.name == name);
+            queued.RemoveAll(q => q == name);
             if (this[name] is AnimationState s) StopState(s);
         }
 

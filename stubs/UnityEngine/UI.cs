@@ -116,6 +116,10 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Layout is authored in the objects' rects here: the game only finds and removes it.</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class AspectRatioFitter : UIBehaviour { }
+
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
