@@ -48,10 +48,8 @@ namespace UnityEngine
         readonly List<string> queued = new List<string>();
         float syncedAt;
 
-        // A blank clip (no curves) has no length and the default wrap mode. Once AnimationClip
-        // carries length and wrapMode these read them.
-        internal static float Length(AnimationClip clip) => 0;
-        static WrapMode ClipWrapMode(AnimationClip clip) => WrapMode.Default;
+        internal static float Length(AnimationClip clip) => clip ? clip.length : 0;
+        static WrapMode ClipWrapMode(AnimationClip clip) => clip ? clip.wrapMode : WrapMode.Default;
 
         public AnimationClip clip { get => m_Animation; set => m_Animation = value; }
 

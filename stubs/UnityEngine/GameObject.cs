@@ -69,6 +69,7 @@ namespace UnityEngine
                     else if (req != null && GetComponent(req) == null) AddComponent(req);
             if (type == typeof(RectTransform)) { MakeRectTransform(); return transformValue; }
             var c = (Component)Activator.CreateInstance(type, true);
+            FillSerialized(c);
             Attach(c);
             Engine.Refresh(c);
             return c;

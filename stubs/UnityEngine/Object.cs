@@ -174,12 +174,25 @@ namespace UnityEngine
             if (from is Events.UnityEventBase e) ((Events.UnityEventBase)to).CopyPersistent(e, map);
         }
 
+        /// <summary>Fills the null serialized fields of a new component or asset, as Unity's serializer does.</summary>
+        internal static void FillSerialized(object o)
+        {
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
+                if (f.GetValue(o) == null) f.SetValue(o, CopyValue(null, f.FieldType, new Dictionary<Object, Object>(), 0));
+        }
+
         static object CopyValue(object value, Type declared, Dictionary<Object, Object> map, int depth)
         {
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
             if (value == null)
-                return depth < 7 && declared.IsClass && declared != typeof(string) && !declared.IsArray && IsSerializableClass(declared)
-                    ? CopyValue(Activator.CreateInstance(declared, true), declared, map, depth) : null;
+            {
+                // Unity's serializer leaves no null string, array, list or serializable class behind.
+                if (depth >= 7 || typeof(Object).IsAssignableFrom(declared)) return null;
+                if (declared == typeof(string)) return "";
+                if (declared.IsArray) return Array.CreateInstance(declared.GetElementType(), 0);
+                if (declared.IsGenericType && declared.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(declared);
+                return IsSerializableClass(declared) ? CopyValue(Activator.CreateInstance(declared, true), declared, map, depth) : null;
+            }
             Type t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string) return value;
             if (value is Array array)
@@ -211,6 +224,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            FillSerialized(so);
             so.Created();
             return so;
         }

@@ -71,5 +71,10 @@ namespace UnityEngine
     [System.Serializable]
     public struct SkeletonBone { }
 
-    public sealed class AnimationClip : Object { }
+    /// <summary>A blank clip: its length and wrap mode only (a placeholder loaded from Resources has length 0).</summary>
+    public sealed class AnimationClip : Object
+    {
+        public float length;
+        public WrapMode wrapMode;
+    }
 }
