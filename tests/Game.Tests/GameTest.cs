@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts and ends with an empty engine, no PlayerPrefs and the stand-ins' switches off.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest() => Clear();
+
+    public void Dispose() => Clear();
+
+    static void Clear()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Purchasing.StoreController.answersPaid = false;
+    }
+}
