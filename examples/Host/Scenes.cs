@@ -46,27 +46,27 @@ public static class Scenes
         music.VolumeUpCurve = music.VolumeDownCurve = AnimationCurve.Linear(0, 0, 1, 1);
     }
 
-    static Transform Canvas()
+    public static Transform Canvas()
     {
         var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
         return canvas.transform;
     }
 
-    static Transform Child(Transform parent, string name)
+    public static Transform Child(Transform parent, string name)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
         return go.transform;
     }
 
-    static Text Label(Transform parent, string name, string text)
+    public static Text Label(Transform parent, string name, string text)
     {
         var label = Child(parent, name).gameObject.AddComponent<Text>();
         label.text = text;
         return label;
     }
 
-    static Button Button(Transform parent, string name, UnityAction onClick)
+    public static Button Button(Transform parent, string name, UnityAction onClick)
     {
         Transform t = Child(parent, name);
         t.gameObject.AddComponent<Image>();

@@ -16,5 +16,12 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         UnityEngine.Purchasing.StoreController.answersPaid = false;
+        UnityEngine.Purchasing.StoreController.purchaseRequests.Clear();
+        Firebase.Analytics.FirebaseAnalytics.loggedEvents.Clear();
+        NativeShare.shares.Clear();
+        Application.openedURLs.Clear();
+        GoogleMobileAds.Api.RewardedAd.shownCount = 0;
+        GoogleMobileAds.Api.InterstitialAd.shownCount = 0;
+        GlobalFunction.ExecuteOnMainThread.Clear();
     }
 }
