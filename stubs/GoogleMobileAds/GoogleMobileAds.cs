@@ -20,56 +20,54 @@ namespace GoogleMobileAds.Api
     /// <summary>Named by CustomNativeEventArgs only; no native ad is ever loaded.</summary>
     public class CustomNativeTemplateAd { }
 
-    public class InterstitialAd
+    /// <summary>What both kinds of ad share: an ad loads at once when asked and is used up by a show.</summary>
+    public abstract class Ad
     {
-        public static int shownCount;
-        readonly string adUnitId;
+        protected readonly string adUnitId;
         bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+        protected Ad(string adUnitId) { this.adUnitId = adUnitId; }
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-
-        public void LoadAd(AdRequest request)
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
+        public void LoadAd(AdRequest request) => loaded = true;
 
         public bool IsLoaded() => loaded;
 
+        protected bool UseLoaded()
+        {
+            bool was = loaded;
+            loaded = false;
+            return was;
+        }
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public static int shownCount;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) : base(adUnitId) { }
+
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
+            if (!UseLoaded()) return;
             shownCount++;
             Debug.Log("Interstitial ad " + adUnitId + " shown");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public class RewardedAd
+    public class RewardedAd : Ad
     {
         public static int shownCount;
-        readonly string adUnitId;
-        bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnUserEarnedReward, OnAdClosed;
+        public event EventHandler<EventArgs> OnUserEarnedReward, OnAdClosed;
 
-        public RewardedAd(string adUnitId) { this.adUnitId = adUnitId; }
-
-        public void LoadAd(AdRequest request)
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
-
-        public bool IsLoaded() => loaded;
+        public RewardedAd(string adUnitId) : base(adUnitId) { }
 
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
+            if (!UseLoaded()) return;
             shownCount++;
             Debug.Log("Rewarded ad " + adUnitId + " watched");
             OnUserEarnedReward?.Invoke(this, EventArgs.Empty);
