@@ -1,0 +1,235 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Popup prefabs as the project holds them, built in code.</summary>
+static class Prefabs
+{
+    /// <summary>T beside a Popup and an Animator; T's Popup, Transform, Text, Text[], Image and InputField
+    /// fields get children named after them.</summary>
+    public static void Popup<T>(string path, Action<T> more = null) where T : Component => Engine.Prefab(path, go =>
+    {
+        go.AddComponent<RectTransform>();
+        go.AddComponent<Animator>();
+        Popup popup = go.AddComponent<Popup>();
+        T view = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Transform Child() => Scenes.Child(go.transform, f.Name);
+            object value = f.FieldType == typeof(Popup) ? popup
+                : f.FieldType == typeof(Transform) ? Child()
+                : f.FieldType == typeof(Text) ? Scenes.Label(go.transform, f.Name, "")
+                : f.FieldType == typeof(Text[]) ? new[] { Scenes.Label(go.transform, f.Name, "") }
+                : f.FieldType == typeof(Image) ? Child().gameObject.AddComponent<Image>()
+                : f.FieldType == typeof(InputField) ? Child().gameObject.AddComponent<InputField>()
+                : null;
+            if (value != null) f.SetValue(view, value);
+        }
+        more?.Invoke(view);
+    });
+
+    /// <summary>Makes t a button calling action, wired as the scene wires it.</summary>
+    public static void Wire(Transform t, UnityAction action)
+    {
+        t.gameObject.AddComponent<Image>();
+        UnityEventTools.AddPersistentListener(t.gameObject.AddComponent<Button>().onClick, action);
+    }
+
+    /// <summary>A scene button carrying T, its click wired to the method onClick picks.</summary>
+    public static T Button<T>(Transform parent, string name, Func<T, UnityAction> onClick) where T : Component
+    {
+        Button button = Scenes.Button(parent, name, null);
+        T view = button.gameObject.AddComponent<T>();
+        UnityEventTools.AddPersistentListener(button.onClick, onClick(view));
+        return view;
+    }
+}
+
+/// <summary>Resets the game's static state that outlives Engine.Reset (ad spacing, offer rotation, trial, banner).</summary>
+public abstract class StaticsTest : GameTest, IDisposable
+{
+    protected StaticsTest() => Reset();
+
+    void IDisposable.Dispose()
+    {
+        Reset();
+        Dispose();
+    }
+
+    static void Reset()
+    {
+        typeof(InterstitialAds).GetField("lastShowTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, float.NegativeInfinity);
+        typeof(StartScreenNotificationController).GetField("count", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+        StartSceneController.lastNotificationTime = -60;
+        CharacterFreeTrialController.TrialCount = 0;
+        ShopArmorList.setWeaponTrial(-1);
+        BannerAdsVisibility.AdsVisible = false;
+    }
+}
+
+public class RewardTests : StaticsTest
+{
+    static void DailyRewardPrefab() => Prefabs.Popup<DailyRewardController>("Daily Reward", d =>
+    {
+        Prefabs.Wire(d.collectButton, d.CollectButton);
+        Prefabs.Wire(d.freeCollectButton, d.FreeCollectButton);
+        d.items = Enumerable.Range(0, 7).Select(i =>
+        {
+            var item = Scenes.Child(d.transform, "Day" + i).gameObject.AddComponent<DailyRewardItemController>();
+            item.dayText = Scenes.Label(item.transform, "Day", "Day " + (i + 1)).transform;
+            item.tick = Scenes.Child(item.transform, "Tick");
+            return item;
+        }).ToArray();
+    });
+
+    [Fact]
+    public void DailyRewardCollectsTodayAndAVideoGrantsTheNextDay()
+    {
+        DailyRewardPrefab();
+        Engine.Build(() => Scenes.Canvas());
+        DailyRewardController.checkDailyReward();
+        Engine.Step();
+        var daily = Object.FindObjectOfType<DailyRewardController>();
+        Assert.True(daily.items[0].tick.gameObject.activeSelf);
+
+        Assert.True(EventSystem.Click(daily.collectButton.gameObject));
+        Assert.Equal(100, GamePref.getCoin());
+        Assert.True(daily.items[1].tick.gameObject.activeSelf);
+        Assert.False(daily.collectButton.gameObject.activeSelf);
+        Assert.False(DailyRewardController.isAvailable());
+
+        Assert.True(EventSystem.Click(daily.freeCollectButton.gameObject));
+        Assert.Equal(1, GoogleMobileAds.Api.RewardedAd.shownCount);
+        Assert.Equal(5, ItemPref.getSuperDamageItem());
+        Engine.Step();
+        Assert.Equal(7, ItemPref.getSuperDamageItem());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void DailyRewardGivesOneClaimPerDateThroughTheSevenDays()
+    {
+        DailyRewardPrefab();
+        Engine.Build(() => Scenes.Canvas());
+        int[] coins = { 100, 100, 100, 300, 600, 900, 1400 };
+        for (int day = 0; day < 7; day++)
+        {
+            DailyRewardController.checkDailyReward();
+            Engine.Step();
+            var daily = Object.FindObjectsOfType<DailyRewardController>().Last();
+            daily.CollectButton();
+            daily.CollectButton();
+            DailyRewardController.checkDailyReward();
+            Engine.Step();
+            Assert.Equal(day + 1, Object.FindObjectsOfType<DailyRewardController>().Length);
+            Assert.Equal(coins[day], GamePref.getCoin());
+            PlayerPrefs.DeleteKey(DateTime.Now.ToString("dd/MM/yyyy"));
+        }
+        Assert.Equal(new[] { 8, 8, 13, 6 }, new[] { ItemPref.getHealthItem(), ItemPref.getSuperDamageItem(), ItemPref.getShieldItem(), ItemPref.getFreezeItem() });
+        Assert.False(DailyRewardController.isAvailable());
+    }
+
+    static void AchievementPrefab() => Engine.Prefab("Achievement", go =>
+    {
+        go.AddComponent<RectTransform>();
+        go.AddComponent<Animator>();
+        var popup = go.AddComponent<ArchievementController>();
+        Transform content = Scenes.Child(go.transform, "Content");
+        popup.ScrollRect = content.gameObject.AddComponent<ScrollRect>();
+        popup.ScrollRect.content = (RectTransform)Scenes.Child(content, "List");
+        var item = Scenes.Child(popup.ScrollRect.content, "Item").gameObject.AddComponent<AchievementItemController>();
+        Transform count = Scenes.Child(item.transform, "Count");
+        Scenes.Label(count, "Value", "");
+        Scenes.Child(Scenes.Child(count, "Process"), "Top").gameObject.AddComponent<Image>();
+        foreach (string name in new[] { "Description", "Coin", "Order" }) Scenes.Label(item.transform, name, "");
+        Scenes.Child(item.transform, "Nonclaim");
+        Prefabs.Wire(Scenes.Child(item.transform, "Claim"), item.claim);
+        item.ChestTranform = Scenes.Child(item.transform, "Chest");
+        item.ChestTranform.gameObject.SetActive(false);
+        item.ChestImage = item.ChestTranform.gameObject.AddComponent<Image>();
+    });
+
+    static string Text(Component item, string path) => item.transform.Find(path).GetComponentInChildren<Text>().text;
+
+    [Fact]
+    public void AchievementsListTheirProgressAndADoneOneIsClaimedOnce()
+    {
+        AchievementPrefab();
+        ArchievementList.instance.addUseItemArchievement(5);
+        AchievementButtonController button = null;
+        Engine.Build(() =>
+        {
+            button = Prefabs.Button<AchievementButtonController>(Scenes.Canvas(), "Achievements", b => b.showAchievement);
+            Scenes.Child(button.transform, "HighLight");
+        });
+        GameObject highlight = button.transform.Find("HighLight").gameObject;
+        Assert.True(highlight.activeSelf);
+
+        EventSystem.Click(button.gameObject);
+        Engine.Run(0.2f);
+        Assert.True(Object.FindObjectOfType<ArchievementController>().GetComponent<Animator>().GetBool("show"));
+        var items = Object.FindObjectsOfType<AchievementItemController>().OrderBy(i => i.achievementID).ToArray();
+        Assert.Equal(2, items.Length);
+        Assert.Equal("Use 5 items in play", Text(items[0], "Description"));
+        Assert.Equal("<color=\"#00ffff\">5</color>/5", Text(items[0], "Count"));
+        Assert.Equal("<color=\"#00ffff\">0</color>/1", Text(items[1], "Count"));
+        Assert.Equal("500", Text(items[1], "Coin"));
+        Assert.True(items[1].ChestTranform.gameObject.activeSelf);
+        Assert.False(items[1].transform.Find("Claim").gameObject.activeSelf);
+
+        Assert.True(EventSystem.Click(items[0].transform.Find("Claim").gameObject));
+        Assert.Equal(100, GamePref.getCoin());
+        Assert.False(items[0].gameObject.activeSelf);
+        Assert.False(highlight.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void DailyAchievementIsClaimedOnceADayAndTheOtherWhenFullAgain()
+    {
+        ArchievementList list = ArchievementList.instance;
+        ArchievementInterface daily = list.archievements[0].script, uses = list.archievements[1].script;
+        list.addUseItemArchievement(30);
+        uses.setPicked();
+        Assert.Equal(500, GamePref.getCoin());
+        Assert.Equal(1, ShopChestPref.getChest(0));
+        daily.setPicked();
+        Assert.Equal(600, GamePref.getCoin());
+
+        list.addUseItemArchievement(5);
+        Assert.False(list.hasUnClaimedAchievement());
+        list.addUseItemArchievement(25);
+        Assert.True(list.hasUnClaimedAchievement());
+        uses.setPicked();
+        Assert.Equal(2, uses.rewardedCount.getValue());
+
+        list.addUseItemArchievement(5);
+        Assert.False(list.hasUnClaimedAchievement());
+        PlayerPrefs.SetString("Achievement_" + daily.name + "_PickedDay", DateTime.Now.AddDays(-1).ToString("dd/MM/yyyy"));
+        Assert.True(list.hasUnClaimedAchievement());
+    }
+
+    [Fact]
+    public void RateMeAsksEveryFifthTimeAndRewardsTheRatingOnce()
+    {
+        Prefabs.Popup<RateMeController>("Rate Me");
+        Engine.Build(() => Scenes.Canvas());
+        for (int i = 0; i < 4; i++) Assert.False(RateMeController.showRateMe());
+        Assert.True(RateMeController.showRateMe());
+        Engine.Step();
+        var rate = Object.FindObjectOfType<RateMeController>();
+        Assert.Equal("Enjoying the game? Rate it and get 500 coins!", rate.Description.text);
+
+        rate.rate();
+        Assert.Equal(500, GamePref.getCoin());
+        Assert.Single(Application.openedURLs);
+        for (int i = 0; i < 5; i++) Assert.False(RateMeController.showRateMe());
+    }
+}
