@@ -143,10 +143,11 @@ namespace UnityEngine
 
         internal IEnumerable<Transform> Walk(bool includeInactive)
         {
-            if (!includeInactive && !gameObject.activeInHierarchy) yield break;
+            // As in Unity, the object itself is always searched; includeInactive decides which children are.
             yield return this;
             foreach (Transform c in children.ToArray())
-                foreach (Transform t in c.Walk(includeInactive)) yield return t;
+                if (includeInactive || c.gameObject.activeInHierarchy)
+                    foreach (Transform t in c.Walk(includeInactive)) yield return t;
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
