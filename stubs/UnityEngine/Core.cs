@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine("[log] " + message);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("[warning] " + message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + message);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Console.Error.WriteLine("[exception] " + e);
@@ -83,20 +82,13 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public byte[] EncodeToPNG() => new byte[0];
-        public bool LoadImage(byte[] data) => data != null;
     }
     public enum TextureFormat { RGB24, RGBA32, ARGB32 }
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
-    }
+    public class Sprite : Object { public Texture2D texture; }
     public class AudioClip : Object { public float length; }
     public class Material : Object { public Color color = Color.white; public Vector2 mainTextureScale = Vector2.one, mainTextureOffset; }
     public class Mesh : Object { }
-    public class PhysicsMaterial2D : Object { public float bounciness, friction = 0.4f; }
+    public class PhysicsMaterial2D : Object { }
 
     public static class Resources
     {
@@ -168,27 +160,17 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
-
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static string unityVersion => "2019.4.0f1";
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string persistentDataPath => Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.path));
-        public static string identifier => "com.stickman.archery";
-        public static string version => "1.0";
 
         /// <summary>The addresses the game asked the device to open, in order.</summary>
         public static readonly List<string> openedURLs = new List<string>();
@@ -211,8 +193,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 320;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -230,33 +210,25 @@ namespace UnityEngine
     /// <summary>Input as the host feeds it: keys and mouse buttons pressed this frame, the pointer, touches.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly bool[] buttonHeld = new bool[3], buttonDown = new bool[3], buttonUp = new bool[3];
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly bool[] buttonDown = new bool[3], buttonUp = new bool[3];
         static readonly List<Touch> touchList = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetMouseButtonDown(int button) => buttonDown[button];
         public static bool GetMouseButtonUp(int button) => buttonUp[button];
-        public static bool GetMouseButton(int button) => buttonHeld[button];
         public static Touch[] touches => touchList.ToArray();
-        public static int touchCount => touchList.Count;
-        public static Touch GetTouch(int index) => touchList[index];
-        public static bool multiTouchEnabled { get; set; }
 
         // ---- what the host feeds ----
-        public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
-        public static void ReleaseKey(KeyCode key) { up.Add(key); held.Remove(key); }
-        public static void PressMouse(Vector3 position, int button = 0) { mousePosition = position; buttonDown[button] = buttonHeld[button] = true; }
-        public static void ReleaseMouse(Vector3 position, int button = 0) { mousePosition = position; buttonUp[button] = true; buttonHeld[button] = false; }
+        public static void PressKey(KeyCode key) => down.Add(key);
+        public static void PressMouse(Vector3 position, int button = 0) { mousePosition = position; buttonDown[button] = true; }
+        public static void ReleaseMouse(Vector3 position, int button = 0) { mousePosition = position; buttonUp[button] = true; }
         public static void SetTouches(params Touch[] current) { touchList.Clear(); touchList.AddRange(current); }
 
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             Array.Clear(buttonDown, 0, 3);
             Array.Clear(buttonUp, 0, 3);
         }
@@ -264,8 +236,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            held.Clear();
-            Array.Clear(buttonHeld, 0, 3);
             touchList.Clear();
             mousePosition = Vector3.zero;
         }
@@ -374,21 +344,12 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder;
-        public bool overrideSorting;
-        public string sortingLayerName = "Default";
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public float planeDistance = 100;
         public float scaleFactor { get; set; } = 1;
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas { get { Canvas c = this; foreach (var p in GetComponentsInParent<Canvas>(true)) c = p; return c; } }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
+        public bool blocksRaycasts = true;
     }
 }

@@ -81,18 +81,16 @@ namespace UnityEngine
             while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 inFixedUpdate = true;
                 try
                 {
                     CallAll("FixedUpdate");
-                    ResumeCoroutines(y => y is WaitForFixedUpdate);
                 }
                 finally { inFixedUpdate = false; }
             }
             CallAll("Update");
             RunInvokes();
-            ResumeCoroutines(y => !(y is WaitForEndOfFrame) && !(y is WaitForFixedUpdate));
+            ResumeCoroutines(y => !(y is WaitForEndOfFrame));
             CallAll("LateUpdate");
             ResumeCoroutines(y => y is WaitForEndOfFrame);
             foreach (var d in pendingDestroy.Where(d => d.at <= Time.time).ToArray())
@@ -281,7 +279,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {
@@ -305,17 +302,11 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine, methodName = MethodName(routine) };
+            var c = new Coroutine { owner = owner, routine = routine };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
             return c;
-        }
-
-        static string MethodName(IEnumerator routine)
-        {
-            string n = routine.GetType().Name;
-            return n.StartsWith("<") && n.Contains(">") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
@@ -362,7 +353,6 @@ namespace UnityEngine
                 bool ready = c.waitingFor switch
                 {
                     WaitForEndOfFrame _ => true,
-                    WaitForFixedUpdate _ => true,
                     WaitForSeconds _ => Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame,
                     Coroutine other => other.done,
                     _ => Time.frameCount > c.yieldFrame,
@@ -396,15 +386,13 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get => fixedStep; set => fixedStep = value; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad => time;
 
         internal static void Reset()
         {
-            time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = deltaValue = 0;
+            time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = deltaValue = 0;
             fixedStep = 0.02f;
             timeScale = 1;
             frameCount = 0;

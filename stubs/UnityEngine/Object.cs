@@ -9,8 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
     public class Object
     {
         static int lastID;
@@ -19,7 +17,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags;
         public int GetInstanceID() => instanceID;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;

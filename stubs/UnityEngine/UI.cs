@@ -43,13 +43,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
-        /// <summary>Interactable and not turned off by a CanvasGroup above it.</summary>
-        public virtual bool IsInteractable()
-        {
-            foreach (CanvasGroup group in GetComponentsInParent<CanvasGroup>())
-                if (group.enabled && !group.interactable) return false;
-            return m_Interactable;
-        }
+        public virtual bool IsInteractable() => m_Interactable;
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
