@@ -345,7 +345,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
                 c.waitingFor = y;
                 c.yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
@@ -364,6 +364,7 @@ namespace UnityEngine
                     WaitForEndOfFrame _ => true,
                     WaitForFixedUpdate _ => true,
                     WaitForSeconds _ => Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame,
+                    CustomYieldInstruction wait => !wait.keepWaiting,
                     Coroutine other => other.done,
                     _ => Time.frameCount > c.yieldFrame,
                 };
