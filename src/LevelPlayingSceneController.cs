@@ -66,6 +66,11 @@ public class LevelPlayingSceneController : MonoBehaviour
         PlayerGenerator.onPlayerDie += (stickman) => {
             onPlayerDie();
         };
+        // Each new archer's shots and arrow hits are counted for the win screen's hit rate.
+        PlayerGenerator.onPlayerChange += (stickman) => {
+            stickman.archer.OnArrowShoot.AddListener(() => Score.ShotArrow++);
+            stickman.archer.onArrowHit.AddListener((damage, arrow, coll) => Score.HitArrow++);
+        };
     
 
         //Generate stickman
@@ -123,6 +128,7 @@ public class LevelPlayingSceneController : MonoBehaviour
         scoreBar.addScore(archer.lastHitHeadshot ? 2 : 1);
         if (archer.lastHitHeadshot )
             Score.HeadShot ++;
+        Score.MaxKillStreak = Mathf.Max(Score.MaxKillStreak, ++Score.CurrentKillStreak);
         onScoreChange();
         BotGenerator.mainAutomatic.Difficulity = Score.KilledStickman;
         BotGenerator.AutomaticStickmanCenter.Difficulity = Score.KilledStickman;
@@ -137,6 +143,7 @@ public class LevelPlayingSceneController : MonoBehaviour
     }
     public void onPlayerDie ()
     {
+        Score.CurrentKillStreak = 0;
         // During the guide the player is respawned after 2.5 seconds, and no revive is used up.
         if (GamePlayGuideController.inGuide)
         {

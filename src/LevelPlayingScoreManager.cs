@@ -1,6 +1,6 @@
 /*
- * Running statistics for one level. In these scripts, only Score, KilledStickman and HeadShot
- * change, and the scene controller updates them on each kill.
+ * Running statistics for one level. The scene controller updates them on each kill, on the
+ * player's shots and arrow hits, and restarts the kill streak when the player dies.
  */
 using System;
 using UnityEngine;

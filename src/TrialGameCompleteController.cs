@@ -28,7 +28,6 @@ public class TrialGameCompleteController : MonoBehaviour
         }
         else if (GamePref.getCoin() >= weapon.price)
         {
-            GamePref.addCoin(-weapon.price);
             weapon.buy(false);
             weapon.setActive();
 

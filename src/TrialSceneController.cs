@@ -134,6 +134,7 @@ public class TrialSceneController : MonoBehaviour {
         StartCoroutine(SybeViaFunc.endFrameCoroutine(() => {
             generatePlayer();
         }));
+        FindObjectOfType<AutomaticSpawnController>().Spawn(true);
     }
 
     /// <summary>
