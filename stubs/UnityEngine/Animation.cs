@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Animator (parameters only), the legacy Animation with
 // its AnimationStates (which play, their time, layer, speed and weight; time runs with Time.time,
-// a clip that does not loop ends after its length and queued clips then start), and ParticleSystem
+// a clip that does not loop ends after its length and queued clips then start; the default clip
+// plays automatically), and ParticleSystem
 // (playing state and module settings). Nothing is posed or drawn.
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +53,8 @@ namespace UnityEngine
         static WrapMode ClipWrapMode(AnimationClip clip) => clip ? clip.wrapMode : WrapMode.Default;
 
         public AnimationClip clip { get => m_Animation; set => m_Animation = value; }
+        /// <summary>The default clip plays from the start (here: once the live component is first asked about its states).</summary>
+        public bool playAutomatically = true;
 
         List<AnimationState> States
         {
@@ -61,6 +64,8 @@ namespace UnityEngine
                 syncedAt = Time.time;
                 states = new List<AnimationState>();
                 for (int i = 0; i < m_Clips.Count; i++) states.Add(NewState(m_Clips[i], m_Names[i]));
+                if (playAutomatically && m_Animation != null && !gameObject.isAsset && states.FirstOrDefault(s => s.clip == m_Animation) is AnimationState first)
+                    first.playing = true;
                 return states;
             }
         }
