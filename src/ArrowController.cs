@@ -558,7 +558,7 @@ public class ArrowController : MonoBehaviour
         {
             return;
         }
-        TweenAction action = TweenAction.addTweenAction(particle.gameObject, delegate (float value) { }, new Vector2(0, 1), 0.2f, null);
+        TweenAction action = TweenAction.addTweenAction(particle.gameObject, delegate (float value) { }, new Vector2(0, 1), 0.1f, null);
         action.onFinish = delegate () {
             particle.Stop();
         };

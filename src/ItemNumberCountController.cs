@@ -18,7 +18,7 @@ public class ItemNumberCountController : MonoBehaviour {
     public void UpdateNumberCount () {
         Transform priceLayout = transform.Find("PriceLayout");
         Transform numberLayout = transform.Find("Number");
-        Text numberText = numberLayout.GetComponentInChildren<Text>();
+        Text numberText = numberLayout.GetComponentInChildren<Text>(true);
 
         int numberCount = 0;
         if (type.Equals("health", System.StringComparison.OrdinalIgnoreCase))

@@ -84,6 +84,8 @@ public class SaveMeMenuController : MonoBehaviour{
         counter.duration = 10;
         counter.onCountFinish = new UnityEvent();
         counter.onCountFinish.AddListener(closeMenu);
+        counter.resetTime();
+        counter.stop = false;
     }
 
     public void buyComplete() {

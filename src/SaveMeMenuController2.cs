@@ -116,6 +116,8 @@ public class SaveMeMenuController2 : MonoBehaviour
         counter.duration = 10;
         counter.onCountFinish = new UnityEvent();
         counter.onCountFinish.AddListener(closeMenu);
+        counter.resetTime();
+        counter.stop = false;
     }
 
     public void buyComplete()
