@@ -9,7 +9,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using UnityScenes = UnityEngine.SceneManagement.SceneManager;
 
-public class AdsTests : StaticsTest
+public class AdsTests : GameTest
 {
     [Fact]
     public void InterstitialsKeepTheirSpacingAndStopOnceAdsAreRemoved()

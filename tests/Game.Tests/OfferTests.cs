@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using UnityScenes = UnityEngine.SceneManagement.SceneManager;
 
-public class OfferTests : StaticsTest
+public class OfferTests : GameTest
 {
     public OfferTests()
     {

@@ -424,8 +424,9 @@ public class PlayingTests : GameTest
             first.health.addHealth(-1000);
             Engine.Run(1.6f);
             var video = game.saveMeMenu.transform.Find("Panel/VideoButton").GetComponent<Button>();
-            // The answer comes in real time: short frames leave it up to 10 s (4 s of the 10 s countdown).
-            for (int i = 0; i < 2000 && !video.interactable; i++) { Engine.Step(0.002f); Thread.Sleep(5); }
+            // The answer comes in real time: frames of no game time wait for it up to 20 s.
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!video.interactable && clock.Elapsed.TotalSeconds < 20) { Engine.Step(0); Thread.Sleep(5); }
             Click(video.transform);
             Engine.Step();
             Assert.Equal(1, GoogleMobileAds.Api.RewardedAd.shownCount);

@@ -52,29 +52,7 @@ static class Prefabs
     }
 }
 
-/// <summary>Resets the game's static state that outlives Engine.Reset (ad spacing, offer rotation, trial, banner).</summary>
-public abstract class StaticsTest : GameTest, IDisposable
-{
-    protected StaticsTest() => Reset();
-
-    void IDisposable.Dispose()
-    {
-        Reset();
-        Dispose();
-    }
-
-    static void Reset()
-    {
-        typeof(InterstitialAds).GetField("lastShowTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, float.NegativeInfinity);
-        typeof(StartScreenNotificationController).GetField("count", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
-        StartSceneController.lastNotificationTime = -60;
-        CharacterFreeTrialController.TrialCount = 0;
-        ShopArmorList.setWeaponTrial(-1);
-        BannerAdsVisibility.AdsVisible = false;
-    }
-}
-
-public class RewardTests : StaticsTest
+public class RewardTests : GameTest
 {
     static void DailyRewardPrefab() => Prefabs.Popup<DailyRewardController>("Daily Reward", d =>
     {

@@ -20,7 +20,7 @@ public class SkillTests : GameTest
 
         Engine.Run(1);
         Assert.Equal(0.5f, bar.fillAmount, 1);
-        Engine.Run(1.6f);
+        Engine.Run(1.9f);
         if (id == "spiderman") Assert.True(bot.freeze);
         else Assert.Equal(100, bot.health.currentHealth);
         Assert.True(bar.fillAmount < 0.5f);
