@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
@@ -408,12 +409,12 @@ public class PlayingTests : GameTest
         // The check asks http://google.com; a listener on this machine answers it as the proxy.
         var server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
-        server.AcceptTcpClientAsync().ContinueWith(t =>
+        _ = Task.Run(async () =>
         {
-            using var client = t.Result;
+            using var client = await server.AcceptTcpClientAsync();
             var request = new StreamReader(client.GetStream());
-            while (request.ReadLine() is { Length: > 0 }) { }
-            client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+            while (await request.ReadLineAsync() is { Length: > 0 }) { }
+            await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
         });
         var proxy = HttpClient.DefaultProxy;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
