@@ -72,7 +72,6 @@ namespace Spine
 
         public AnimationState(SkeletonData data) { this.data = data; }
 
-        public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {

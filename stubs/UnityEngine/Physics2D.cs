@@ -245,10 +245,8 @@ namespace UnityEngine
         public Rigidbody2D otherRigidbody { get; }
         public Vector2 relativeVelocity { get; }
         public ContactPoint2D[] contacts { get; }
-        public int contactCount => contacts.Length;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
-        public ContactPoint2D GetContact(int index) => contacts[index];
 
         internal Collision2D(Collider2D collider, Collider2D otherCollider, ContactPoint2D[] contacts, Vector2 relativeVelocity)
         {

@@ -24,12 +24,6 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            return new Vector3(r.x + (local.x / (orthographicSize * aspect) + 1) / 2 * r.width, r.y + (local.y / orthographicSize + 1) / 2 * r.height, local.z);
-        }
     }
 
     public class Renderer : Component
@@ -52,7 +46,6 @@ namespace UnityEngine
             set => System.Array.Resize(ref m_Positions, value);
         }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public sealed class TrailRenderer : Renderer
