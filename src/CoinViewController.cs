@@ -96,6 +96,11 @@ public class CoinViewController : MonoBehaviour
 
     public static void NotEnoughCoinAll()
     {
+        var coins = FindObjectsOfType<CoinViewController>();
+        foreach (var coin in coins)
+        {
+            iTween.ShakePosition(coin.gameObject, new Vector2(8, 8), 0.5f);
+        }
     }
 
     public static string CoinToString(long value)

@@ -2,8 +2,9 @@
  * Offers a real-money coin package that pays double coins, at most once per calendar day. The
  * package index comes from DuplicateCoinNotificationPref and is clamped into the coin shop's item
  * range when the popup is shown, and Start fills in the count, bonus and price texts. On a
- * successful purchase, Buy adds twice the package coins, refreshes the coin views, hides the popup
- * and records today's date, so isNotificationAvailable returns false until the date changes.
+ * successful purchase, the package's own grant and Buy's bonus of the same size give twice the
+ * package coins; Buy refreshes the coin views, hides the popup and records today's date, so
+ * isNotificationAvailable returns false until the date changes.
  */
 using System;
 using UnityEngine;
@@ -35,7 +36,7 @@ public class DuplicateCoinNotificationController : MonoBehaviour
         var OnSuccess = new UnityEngine.Events.UnityEvent();
         OnSuccess.AddListener(delegate ()
         {
-            GamePref.addCoin(Item.coin * 2);
+            GamePref.addCoin(Item.coin);
             CoinViewController.UpdateUIAll(0f, 0.6f);
 
             popup.hide();

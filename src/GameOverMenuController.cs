@@ -42,6 +42,8 @@ public class GameOverMenuController : MonoBehaviour
         }
 
         rewardedCoin = score * 2;
+        GamePref.addCoin(rewardedCoin);
+        CoinViewController.UpdateUIAll();
         gameObject.SetActive(true);
 
         var scoreText = transform.Find("Param/Score/Value").GetComponent<Text>();

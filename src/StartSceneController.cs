@@ -61,6 +61,9 @@ public class StartSceneController : MonoBehaviour
         showShopWeapon = false;
         showShopArmor = false;
 
+        DailyRewardController.checkDailyReward();
+        RateMeController.showRateMe();
+
         ExecuteOnMainThreadController.Init();
     }
 

@@ -350,14 +350,19 @@ namespace UnityEngine
             {
                 if (c.done || !phase(c.waitingFor)) continue;
                 if (c.owner.destroyed) { Finish(c); continue; }
-                bool ready = c.waitingFor switch
+                bool ready;
+                try
                 {
-                    WaitForEndOfFrame _ => true,
-                    WaitForSeconds _ => Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame,
-                    CustomYieldInstruction wait => !wait.keepWaiting,
-                    Coroutine other => other.done,
-                    _ => Time.frameCount > c.yieldFrame,
-                };
+                    ready = c.waitingFor switch
+                    {
+                        WaitForEndOfFrame _ => true,
+                        WaitForSeconds _ => Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame,
+                        CustomYieldInstruction wait => !wait.keepWaiting,
+                        Coroutine other => other.done,
+                        _ => Time.frameCount > c.yieldFrame,
+                    };
+                }
+                catch (Exception e) { Report(e); Finish(c); continue; }
                 if (ready) Advance(c);
             }
         }

@@ -14,7 +14,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+            var client = new System.Net.Http.HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
             request = client.GetByteArrayAsync(url);
         }
 

@@ -33,7 +33,7 @@ public class AdsTests : GameTest
     [Fact]
     public void RewardedVideosGrantOnTheMainThread()
     {
-        Prefabs.Popup<VideoRewardController>("VideoReward", v =>
+        Scenes.Popup<VideoRewardController>("VideoReward", v =>
         {
             v.itemsInfo = new[] { "health", "super damage", "shield", "freeze" }
                 .Select(n => new VideoRewardController.ItemInfo { name = n, sprite = Resources.Load<Sprite>(n) }).ToArray();
@@ -97,7 +97,7 @@ public class AdsTests : GameTest
     [Fact]
     public void RemoveAdsAndRestorePurchaseButtonsDoTheirWorkAndGo()
     {
-        Prefabs.Popup<RemoveAdsPopupController>("Remove Ads Popup");
+        Scenes.Popup<RemoveAdsPopupController>("Remove Ads Popup");
         RemoveAdsButtonController removeAds = null;
         RestorePurchaseButtonController restore = null;
         void Buttons(Transform canvas)
@@ -129,7 +129,7 @@ public class AdsTests : GameTest
     [Fact]
     public void GiftCodeIsSentAndThePopupCloses()
     {
-        Prefabs.Popup<GiftCodePopupController>("Gift Code");
+        Scenes.Popup<GiftCodePopupController>("Gift Code");
         Engine.Build(() => Prefabs.Button<GiftCodeButtonController>(Scenes.Canvas(), "GiftCode", b => b.ButtonClicked));
         EventSystem.Click(GameObject.Find("Canvas/GiftCode"));
         var gift = Object.FindObjectOfType<GiftCodePopupController>();

@@ -11,11 +11,11 @@ public class OfferTests : GameTest
 {
     public OfferTests()
     {
-        Prefabs.Popup<RemoveAdsPopupController>("Remove Ads Popup");
-        Prefabs.Popup<BuyArmorNotificationController>("Buy Armor Notification");
-        Prefabs.Popup<FreeVideoBenefitController>("Free Video Benefit");
-        Prefabs.Popup<CharacterFreeTrialController>("Character Free Trial");
-        Prefabs.Popup<DuplicateCoinNotificationController>("Duplicate Coin Notification");
+        Scenes.Popup<RemoveAdsPopupController>("Remove Ads Popup");
+        Scenes.Popup<BuyArmorNotificationController>("Buy Armor Notification");
+        Scenes.Popup<FreeVideoBenefitController>("Free Video Benefit");
+        Scenes.Popup<CharacterFreeTrialController>("Character Free Trial");
+        Scenes.Popup<DuplicateCoinNotificationController>("Duplicate Coin Notification");
         foreach (ShopArmorList.Armor armor in ShopArmorList.armors)
             Engine.Prefab(armor.animationImage, go =>
             {
@@ -81,7 +81,7 @@ public class OfferTests : GameTest
         Assert.Equal(4200, GamePref.getCoin());
         StoreController.answersPaid = true;
         x2.Buy();
-        Assert.Equal(4200 + 7000 + 2 * 7000, GamePref.getCoin());
+        Assert.Equal(4200 + 2 * 7000, GamePref.getCoin());
         Assert.False(DuplicateCoinNotificationController.isNotificationAvailable());
         Assert.Empty(Engine.exceptions);
     }

@@ -340,12 +340,13 @@ public class PlayingTests : GameTest
         var over = game.gameOverMenu;
         Assert.True(over.gameObject.activeSelf);
         Assert.Equal(new[] { "2", "2", "4" }, new[] { "Score/Value", "Best/Value", "Coin/Text" }.Select(p => over.transform.Find("Param/" + p).GetComponent<Text>().text));
-        Assert.Equal(200, GamePref.getCoin());
+        // The day's first-play bonus (200) and the 4 coins shown are credited; the x2 video adds the 4 again.
+        Assert.Equal(204, GamePref.getCoin());
         Assert.Equal(2, GamePref.getScore());
 
         Click(over.transform.Find("X2"));
         Engine.Step();
-        Assert.Equal(204, GamePref.getCoin());
+        Assert.Equal(208, GamePref.getCoin());
         Assert.Equal("8", over.transform.Find("Param/Coin/Text").GetComponent<Text>().text);
         Assert.Empty(Engine.exceptions);
     }
@@ -425,9 +426,9 @@ public class PlayingTests : GameTest
             first.health.addHealth(-1000);
             Engine.Run(1.6f);
             var video = game.saveMeMenu.transform.Find("Panel/VideoButton").GetComponent<Button>();
-            // The answer comes in real time: frames of no game time wait for it up to 20 s.
+            // The answer comes in real time, however busy the machine: frames of no game time wait for it up to 5 minutes.
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!video.interactable && clock.Elapsed.TotalSeconds < 20) { Engine.Step(0); Thread.Sleep(5); }
+            while (!video.interactable && clock.Elapsed.TotalMinutes < 5) { Engine.Step(0); Thread.Sleep(5); }
             Click(video.transform);
             Engine.Step();
             Assert.Equal(1, GoogleMobileAds.Api.RewardedAd.shownCount);

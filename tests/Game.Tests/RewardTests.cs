@@ -8,40 +8,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using UnityScenes = UnityEngine.SceneManagement.SceneManager;
 
-/// <summary>Popup prefabs as the project holds them, built in code.</summary>
+/// <summary>Scene buttons as the project holds them, built in code.</summary>
 static class Prefabs
 {
-    /// <summary>T beside a Popup and an Animator; T's Popup, Transform, Text, Text[], Image and InputField
-    /// fields get children named after them.</summary>
-    public static void Popup<T>(string path, Action<T> more = null) where T : Component => Engine.Prefab(path, go =>
-    {
-        go.AddComponent<RectTransform>();
-        go.AddComponent<Animator>();
-        Popup popup = go.AddComponent<Popup>();
-        T view = go.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Transform Child() => Scenes.Child(go.transform, f.Name);
-            object value = f.FieldType == typeof(Popup) ? popup
-                : f.FieldType == typeof(Transform) ? Child()
-                : f.FieldType == typeof(Text) ? Scenes.Label(go.transform, f.Name, "")
-                : f.FieldType == typeof(Text[]) ? new[] { Scenes.Label(go.transform, f.Name, "") }
-                : f.FieldType == typeof(Image) ? Child().gameObject.AddComponent<Image>()
-                : f.FieldType == typeof(InputField) ? Child().gameObject.AddComponent<InputField>()
-                : null;
-            if (value != null) f.SetValue(view, value);
-        }
-        more?.Invoke(view);
-    });
-
-    /// <summary>Makes t a button calling action, wired as the scene wires it.</summary>
-    public static void Wire(Transform t, UnityAction action)
-    {
-        t.gameObject.AddComponent<Image>();
-        UnityEventTools.AddPersistentListener(t.gameObject.AddComponent<Button>().onClick, action);
-    }
-
     /// <summary>A scene button carrying T, its click wired to the method onClick picks.</summary>
     public static T Button<T>(Transform parent, string name, Func<T, UnityAction> onClick) where T : Component
     {
@@ -54,25 +25,12 @@ static class Prefabs
 
 public class RewardTests : GameTest
 {
-    static void DailyRewardPrefab() => Prefabs.Popup<DailyRewardController>("Daily Reward", d =>
-    {
-        Prefabs.Wire(d.collectButton, d.CollectButton);
-        Prefabs.Wire(d.freeCollectButton, d.FreeCollectButton);
-        d.items = Enumerable.Range(0, 7).Select(i =>
-        {
-            var item = Scenes.Child(d.transform, "Day" + i).gameObject.AddComponent<DailyRewardItemController>();
-            item.dayText = Scenes.Label(item.transform, "Day", "Day " + (i + 1)).transform;
-            item.tick = Scenes.Child(item.transform, "Tick");
-            return item;
-        }).ToArray();
-    });
-
     [Fact]
-    public void DailyRewardCollectsTodayAndAVideoGrantsTheNextDay()
+    public void StartMenuOpensTheDailyRewardWhichCollectsTodayAndAVideoGrantsTheNextDay()
     {
-        DailyRewardPrefab();
-        Engine.Build(() => Scenes.Canvas());
-        DailyRewardController.checkDailyReward();
+        Scenes.Register();
+        UnityScenes.LoadScene("StartScene");
+        Engine.Step();
         Engine.Step();
         var daily = Object.FindObjectOfType<DailyRewardController>();
         Assert.True(daily.items[0].tick.gameObject.activeSelf);
@@ -94,7 +52,7 @@ public class RewardTests : GameTest
     [Fact]
     public void DailyRewardGivesOneClaimPerDateThroughTheSevenDays()
     {
-        DailyRewardPrefab();
+        Scenes.Register();
         Engine.Build(() => Scenes.Canvas());
         int[] coins = { 100, 100, 100, 300, 600, 900, 1400 };
         for (int day = 0; day < 7; day++)
@@ -128,7 +86,7 @@ public class RewardTests : GameTest
         Scenes.Child(Scenes.Child(count, "Process"), "Top").gameObject.AddComponent<Image>();
         foreach (string name in new[] { "Description", "Coin", "Order" }) Scenes.Label(item.transform, name, "");
         Scenes.Child(item.transform, "Nonclaim");
-        Prefabs.Wire(Scenes.Child(item.transform, "Claim"), item.claim);
+        Scenes.Wire(Scenes.Child(item.transform, "Claim"), item.claim);
         item.ChestTranform = Scenes.Child(item.transform, "Chest");
         item.ChestTranform.gameObject.SetActive(false);
         item.ChestImage = item.ChestTranform.gameObject.AddComponent<Image>();
@@ -195,13 +153,16 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void RateMeAsksEveryFifthTimeAndRewardsTheRatingOnce()
+    public void StartMenuAsksToRateEveryFifthVisitAndRewardsTheRatingOnce()
     {
-        Prefabs.Popup<RateMeController>("Rate Me");
-        Engine.Build(() => Scenes.Canvas());
-        for (int i = 0; i < 4; i++) Assert.False(RateMeController.showRateMe());
-        Assert.True(RateMeController.showRateMe());
-        Engine.Step();
+        Scenes.Register();
+        for (int visit = 1; visit <= 5; visit++)
+        {
+            Assert.Null(Object.FindObjectOfType<RateMeController>());
+            UnityScenes.LoadScene("StartScene");
+            Engine.Step();
+            Engine.Step();
+        }
         var rate = Object.FindObjectOfType<RateMeController>();
         Assert.Equal("Enjoying the game? Rate it and get 500 coins!", rate.Description.text);
 

@@ -420,7 +420,7 @@ public class ShopItemTests : ShopTest
     }
 
     [Fact]
-    public void NotEnoughCoinsChangesNothingAndShakesTheCoinDisplay()
+    public void NotEnoughCoinsForAnItemOrACharacterChangesNothingAndShakesTheCoinDisplay()
     {
         GamePref.addCoin(49);
         OpenShop(2);
@@ -430,7 +430,7 @@ public class ShopItemTests : ShopTest
 
         Assert.Equal((49L, 5), (GamePref.getCoin(), ItemPref.getHealthItem()));
         Assert.False(ShopArmorList.armors[1].isHasBought());
-        Assert.NotNull(GameObject.Find("Canvas/Coins").GetComponent<iTween>());
+        Assert.Equal(2, GameObject.Find("Canvas/Coins").GetComponents<iTween>().Length);
     }
 }
 
