@@ -7,14 +7,12 @@ namespace Firebase.Analytics
 {
     public static class FirebaseAnalytics
     {
-        public static readonly List<(string name, string parameterName, string parameterValue)> loggedEvents = new List<(string, string, string)>();
+        public static readonly List<string> loggedEvents = new List<string>();
 
-        public static void LogEvent(string name) => LogEvent(name, null, null);
-
-        public static void LogEvent(string name, string parameterName, string parameterValue)
+        public static void LogEvent(string name)
         {
-            loggedEvents.Add((name, parameterName, parameterValue));
-            Debug.Log("Analytics event: " + name + (parameterName == null ? "" : " (" + parameterName + " = " + parameterValue + ")"));
+            loggedEvents.Add(name);
+            Debug.Log("Analytics event: " + name);
         }
     }
 }

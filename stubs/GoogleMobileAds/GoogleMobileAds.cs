@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): ad requests, and interstitial and rewarded
-// ads that load at once and show nothing. Show counts the showing (shownCount, read by tests), logs
-// it and raises the ad's events at once: a rewarded ad always reports the reward as earned, then
+// ads that load at once and show nothing. Show counts the showing (shownCount, read by tests) and logs
+// it; a rewarded ad then raises its events at once: it always reports the reward as earned, then
 // closes.
 using System;
 using UnityEngine;
@@ -44,8 +44,6 @@ namespace GoogleMobileAds.Api
     {
         public static int shownCount;
 
-        public event EventHandler<EventArgs> OnAdClosed;
-
         public InterstitialAd(string adUnitId) : base(adUnitId) { }
 
         public void Show()
@@ -53,7 +51,6 @@ namespace GoogleMobileAds.Api
             if (!UseLoaded()) return;
             shownCount++;
             Debug.Log("Interstitial ad " + adUnitId + " shown");
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 

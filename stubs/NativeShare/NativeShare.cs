@@ -1,5 +1,5 @@
-// Stand-in for NativeShare: Share records what would go to the platform's share sheet (in shares,
-// read by tests) and logs it; no app is opened.
+// Stand-in for NativeShare: Share records the address and type of what would go to the platform's
+// share sheet (in shares, read by tests) and logs it; no app is opened.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,12 +7,11 @@ public class NativeShare
 {
     public static readonly List<NativeShare> shares = new List<NativeShare>();
 
-    public string body, filePath, url, subject, mimeType, chooserText;
-    public bool chooser;
+    public string url, mimeType;
 
     public static void Share(string body, string filePath, string url, string subject, string mimeType, bool chooser, string chooserText)
     {
-        shares.Add(new NativeShare { body = body, filePath = filePath, url = url, subject = subject, mimeType = mimeType, chooser = chooser, chooserText = chooserText });
+        shares.Add(new NativeShare { url = url, mimeType = mimeType });
         Debug.Log("Share (" + mimeType + "): " + body + (string.IsNullOrEmpty(filePath) ? "" : " with " + filePath));
     }
 }

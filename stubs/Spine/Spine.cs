@@ -33,30 +33,14 @@ namespace Spine
         public Skeleton(SkeletonData data) { this.data = data ?? throw new ArgumentNullException(nameof(data)); }
     }
 
-    public class EventData
-    {
-        public string Name { get; }
-        public EventData(string name) { Name = name; }
-    }
+    public class Event { }
 
-    public class Event
-    {
-        public EventData Data { get; }
-        public float Time { get; }
-        public Event(float time, EventData data) { Time = time; Data = data; }
-    }
-
-    public class AtlasPage
-    {
-        public string name;
-        public object rendererObject;
-    }
+    public class AtlasPage { }
 
     public delegate void TrackEntryDelegate(TrackEntry trackEntry);
 
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float TrackTime { get; set; }
@@ -78,7 +62,7 @@ namespace Spine
             Animation animation = data.FindAnimation(animationName) ?? throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));
             while (tracks.Count <= trackIndex) tracks.Add(null);
             TrackEntry old = tracks[trackIndex];
-            var entry = new TrackEntry { TrackIndex = trackIndex, Animation = animation, Loop = loop };
+            var entry = new TrackEntry { Animation = animation, Loop = loop };
             tracks[trackIndex] = entry;
             if (old != null) End?.Invoke(old);
             Start?.Invoke(entry);

@@ -105,7 +105,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] => States.FirstOrDefault(s => s.name == name);
 
-        public bool isPlaying { get { Sync(); return States.Any(s => s.playing); } }
         public bool IsPlaying(string name) => this[name]?.enabled ?? false;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -230,8 +229,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float duration { get => ps.m_Duration; set => ps.m_Duration = value; }
             public MinMaxCurve startLifetime { get => ps.m_StartLifetime; set => ps.m_StartLifetime = value.constant; }
-            public bool loop { get => ps.m_Looping; set => ps.m_Looping = value; }
-            public bool playOnAwake { get => ps.m_PlayOnAwake; set => ps.m_PlayOnAwake = value; }
         }
 
         public struct EmissionModule

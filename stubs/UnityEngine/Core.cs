@@ -13,9 +13,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine("[log] " + message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Console.Error.WriteLine("[exception] " + e);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
     }
@@ -67,7 +65,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public TextAsset(string text) { this.text = text; }
         public TextAsset() : this("") { }
         public override string ToString() => text;
@@ -197,34 +194,28 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
-    /// <summary>Input as the host feeds it: keys and mouse buttons pressed this frame, the pointer, touches.</summary>
+    /// <summary>Input as the host feeds it: keys and mouse buttons pressed this frame, the pointer; no touches.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly bool[] buttonDown = new bool[3], buttonUp = new bool[3];
-        static readonly List<Touch> touchList = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => buttonDown[button];
         public static bool GetMouseButtonUp(int button) => buttonUp[button];
-        public static Touch[] touches => touchList.ToArray();
+        public static Touch[] touches => new Touch[0];
 
         // ---- what the host feeds ----
         public static void PressKey(KeyCode key) => down.Add(key);
         public static void PressMouse(Vector3 position, int button = 0) { mousePosition = position; buttonDown[button] = true; }
         public static void ReleaseMouse(Vector3 position, int button = 0) { mousePosition = position; buttonUp[button] = true; }
-        public static void SetTouches(params Touch[] current) { touchList.Clear(); touchList.AddRange(current); }
 
         internal static void EndFrame()
         {
@@ -236,7 +227,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            touchList.Clear();
             mousePosition = Vector3.zero;
         }
     }

@@ -70,7 +70,7 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerEnter, pointerPress, rawPointerPress;
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position, pressPosition;
         public InputButton button;
     }
 

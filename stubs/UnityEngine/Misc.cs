@@ -9,11 +9,8 @@ namespace UnityEngine
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         readonly System.Threading.Tasks.Task<byte[]> request;
-        public string url { get; }
-
         public WWW(string url)
         {
-            this.url = url;
             var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
             request = client.GetByteArrayAsync(url);
         }

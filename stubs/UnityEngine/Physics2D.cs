@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): 2D physics. Bodies, colliders and joints keep the state
-// the game sets; queries (RaycastAll, OverlapCircleAll, OverlapPoint) answer from the collider shapes
-// of the scene's active objects in world space. Nothing is simulated: a body does not move by its
-// velocity. Contacts and joint breaks are delivered by the host as the physics engine would, through
-// Physics2D.Collide, Physics2D.Trigger and Physics2D.BreakJoint.
+// the game sets; queries (RaycastAll, OverlapCircleAll, Collider2D.OverlapPoint) answer from the collider
+// shapes of the scene's active objects in world space. Nothing is simulated: a body does not move by its
+// velocity. Contacts are delivered by the host as the physics engine would, through Physics2D.Collide
+// and Physics2D.Trigger.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,10 +186,9 @@ namespace UnityEngine
         }
 
         /// <summary>Where a ray from o along the unit vector d enters the piece; a ray that starts inside hits at 0.</summary>
-        public bool Raycast(Vector2 o, Vector2 d, out float distance, out Vector2 normal)
+        public bool Raycast(Vector2 o, Vector2 d, out float distance)
         {
             distance = float.PositiveInfinity;
-            normal = -d;
             if (Contains(o)) { distance = 0; return true; }
             if (corners == null)
             {
@@ -197,7 +196,6 @@ namespace UnityEngine
                 float b = Vector2.Dot(m, d), disc = b * b - (m.sqrMagnitude - radius * radius);
                 if (b > 0 || disc < 0) return false;
                 distance = -b - (float)Math.Sqrt(disc);
-                normal = (o + d * distance - center).normalized;
                 return true;
             }
             for (int i = 0; i < corners.Length; i++)
@@ -208,8 +206,6 @@ namespace UnityEngine
                 float t = Cross(w, e) / den, s = Cross(w, d) / den;
                 if (t < 0 || s < 0 || s > 1 || t >= distance) continue;
                 distance = t;
-                normal = new Vector2(-e.y, e.x).normalized;
-                if (Vector2.Dot(normal, d) > 0) normal = -normal;
             }
             return !float.IsInfinity(distance);
         }
@@ -219,11 +215,7 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public struct ContactPoint2D
@@ -233,7 +225,6 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         /// <summary>The incoming collider, as Collision2D.collider.</summary>
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
     }
 
     /// <summary>A collision as one side sees it: collider is the incoming one, otherCollider the receiver's.</summary>
@@ -242,7 +233,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Collider2D otherCollider { get; }
         public Rigidbody2D rigidbody { get; }
-        public Rigidbody2D otherRigidbody { get; }
         public Vector2 relativeVelocity { get; }
         public ContactPoint2D[] contacts { get; }
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
@@ -253,7 +243,6 @@ namespace UnityEngine
             this.collider = collider;
             this.otherCollider = otherCollider;
             rigidbody = collider.attachedRigidbody;
-            otherRigidbody = otherCollider.attachedRigidbody;
             this.contacts = contacts;
             this.relativeVelocity = relativeVelocity;
         }
@@ -263,7 +252,7 @@ namespace UnityEngine
     public struct JointAngleLimits2D { public float min, max; }
 
     [Serializable]
-    public struct JointMotor2D { public float motorSpeed, maxMotorTorque; }
+    public struct JointMotor2D { }
 
     [RequireComponent(typeof(Rigidbody2D))]
     public class Joint2D : Behaviour
@@ -341,7 +330,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
+        public const int IgnoreRaycastLayer = 1 << 2, DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
@@ -370,21 +359,15 @@ namespace UnityEngine
                 RaycastHit2D best = default;
                 best.distance = float.PositiveInfinity;
                 foreach (Shape2D p in c.Pieces())
-                    if (p.Raycast(origin, d, out float t, out Vector2 n) && t <= distance && t < best.distance)
-                        best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
+                    if (p.Raycast(origin, d, out float t) && t <= distance && t < best.distance)
+                        best = new RaycastHit2D { collider = c, point = origin + d * t, distance = t };
                 if (best.collider != null) hits.Add(best);
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Colliders(layerMask).Where(c => c.Pieces().Any(p => p.Distance(point) <= radius)).ToArray();
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Colliders(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
 
         // ---- what the host does: deliver contacts and joint breaks as the physics engine would ----
 
@@ -412,10 +395,10 @@ namespace UnityEngine
         {
             bool exit = phase == "Exit";
             if (a.isTrigger || b.isTrigger || !exit && (!CanTouch(a, b) || !Dynamic(a) && !Dynamic(b))) return false;
-            ContactPoint2D[] Contact(Collider2D incoming, Collider2D own, Vector2 n) =>
-                exit ? new ContactPoint2D[0] : new[] { new ContactPoint2D { point = point, normal = n, collider = incoming, otherCollider = own } };
-            var forA = new Collision2D(b, a, Contact(b, a, normal), relativeVelocity);
-            var forB = new Collision2D(a, b, Contact(a, b, -normal), -relativeVelocity);
+            ContactPoint2D[] Contact(Collider2D incoming, Vector2 n) =>
+                exit ? new ContactPoint2D[0] : new[] { new ContactPoint2D { point = point, normal = n, collider = incoming } };
+            var forA = new Collision2D(b, a, Contact(b, normal), relativeVelocity);
+            var forB = new Collision2D(a, b, Contact(a, -normal), -relativeVelocity);
             Send(a, "OnCollision" + phase + "2D", forA);
             Send(b, "OnCollision" + phase + "2D", forB);
             return true;
@@ -428,15 +411,6 @@ namespace UnityEngine
             if (phase != "Exit" && (!CanTouch(a, b) || a.attachedRigidbody == null && b.attachedRigidbody == null)) return false;
             Send(a, "OnTrigger" + phase + "2D", b);
             Send(b, "OnTrigger" + phase + "2D", a);
-            return true;
-        }
-
-        /// <summary>An enabled joint breaks: OnJointBreak2D reaches its object's scripts, then the joint is destroyed.</summary>
-        public static bool BreakJoint(Joint2D joint)
-        {
-            if (!joint || !joint.enabled) return false;
-            foreach (MonoBehaviour b in joint.gameObject.GetComponents<MonoBehaviour>()) Engine.CallMessage(b, "OnJointBreak2D", joint);
-            Object.Destroy(joint);
             return true;
         }
     }

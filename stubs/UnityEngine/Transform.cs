@@ -47,14 +47,12 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentValue != null ? Vector3.Scale(parentValue.lossyScale, m_LocalScale) : m_LocalScale;
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = localPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return parentValue != null ? parentValue.TransformPoint(q) : q;
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentValue != null) p = parentValue.InverseTransformPoint(p);
@@ -67,7 +65,6 @@ namespace UnityEngine
             m_LocalScale.x == 0 ? 0 : v.x / m_LocalScale.x, m_LocalScale.y == 0 ? 0 : v.y / m_LocalScale.y, m_LocalScale.z == 0 ? 0 : v.z / m_LocalScale.z);
 
         public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? v : TransformDirection(v);
-        public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;

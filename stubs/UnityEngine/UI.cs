@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_RaycastTarget = true;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -27,13 +26,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] Type m_Type;
         [SerializeField] float m_FillAmount = 1;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Type type { get => m_Type; set => m_Type = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public Texture mainTexture => m_Sprite ? m_Sprite.texture : null;
     }
@@ -73,15 +68,14 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] RectTransform m_Content, m_Viewport;
+        [SerializeField] RectTransform m_Content;
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
 
         /// <summary>0 when the content's bottom edge is in view, 1 when its top edge is, from the
-        /// content's rect as seen from the viewport (this rect when there is none), as Unity computes it.</summary>
+        /// content's rect as seen from this rect (no viewport), as Unity computes it.</summary>
         public float verticalNormalizedPosition { get => GetNormalizedPosition(1); set => SetNormalizedPosition(value, 1); }
 
-        RectTransform View => m_Viewport != null ? m_Viewport : (RectTransform)transform;
+        RectTransform View => (RectTransform)transform;
 
         (float min, float max) ContentBounds(int axis)
         {

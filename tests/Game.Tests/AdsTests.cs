@@ -63,7 +63,7 @@ public class AdsTests : GameTest
         pack.ButtonClicked();
         Engine.Step();
         Assert.Equal(25 + items, Items());
-        Assert.Equal(new[] { "Success Ads Power", "Success Ads Shield" }, FirebaseAnalytics.loggedEvents.Select(e => e.name));
+        Assert.Equal(new[] { "Success Ads Power", "Success Ads Shield" }, FirebaseAnalytics.loggedEvents);
         Assert.Empty(Engine.exceptions);
     }
 

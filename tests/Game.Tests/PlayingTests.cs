@@ -449,7 +449,7 @@ public class PlayingTests : GameTest
         PlayingScene.Player.health.addHealth(-1000);
         Engine.Run(1.6f);
         Click(diamond);
-        Assert.Contains(Firebase.Analytics.FirebaseAnalytics.loggedEvents, e => e.name == "Fail Diamond Revive");
+        Assert.Contains("Fail Diamond Revive", Firebase.Analytics.FirebaseAnalytics.loggedEvents);
         Assert.True(game.saveMeMenu.gameObject.activeSelf);
 
         UnityEngine.Purchasing.StoreController.answersPaid = true;

@@ -106,7 +106,7 @@ public class SettingsTests : GameTest, IDisposable
     public void EventsReachAnalytics()
     {
         GlobalFunction.PushEvent("Start TwoPlayer");
-        Assert.Equal("Start TwoPlayer", Firebase.Analytics.FirebaseAnalytics.loggedEvents.Single().name);
+        Assert.Equal("Start TwoPlayer", Firebase.Analytics.FirebaseAnalytics.loggedEvents.Single());
     }
 
     static void ToolsScreen()

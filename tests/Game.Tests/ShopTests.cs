@@ -234,7 +234,7 @@ public abstract class ShopTest : GameTest
 
     protected static string TextAt(string path) => Shop.transform.Find(path).GetComponent<Text>().text;
 
-    protected static string[] Events => Firebase.Analytics.FirebaseAnalytics.loggedEvents.Select(e => e.name).ToArray();
+    protected static string[] Events => Firebase.Analytics.FirebaseAnalytics.loggedEvents.ToArray();
 
     protected static bool Shown(string path) => Shop.transform.Find(path).gameObject.activeInHierarchy;
 
