@@ -4,11 +4,7 @@ using UnityEngine;
 
 public static class FuncHingeJoints
 {
-    public class JointedInformation
-    {
-        public Rigidbody2D[] rigidbodies;
-        public HingeJoint2D[] joints;
-    }
+    public class JointedInformation { }
 
     // The parts of one stickman never collide with each other.
     public static void IgnoreColliderAll(Transform transform)
@@ -42,7 +38,6 @@ public static class FuncHingeJoints
     {
         GameObject[] parts = SybeViaFunc.getAllChildren(transform.gameObject);
         List<Rigidbody2D> rigidbodies = new List<Rigidbody2D>();
-        List<HingeJoint2D> joints = new List<HingeJoint2D>();
 
         foreach (Rigidbody2D source in prefab.GetComponentsInChildren<Rigidbody2D>(true))
         {
@@ -74,15 +69,8 @@ public static class FuncHingeJoints
                 joint.connectedBody = rigidbodies.FirstOrDefault(r => r.name.Equals(source.connectedBody.name));
             }
             joint.anchor = source.anchor;
-            JointAngleLimits2D limits = source.limits;
-            if (transform.lossyScale.x < 0)
-            {
-                limits.min = -source.limits.max;
-                limits.max = -source.limits.min;
-            }
-            joint.limits = limits;
+            joint.limits = source.limits;
             joint.useLimits = source.useLimits;
-            joints.Add(joint);
         }
 
         if (ignoreCollider)
@@ -90,6 +78,6 @@ public static class FuncHingeJoints
             IgnoreColliderAll(transform);
         }
 
-        return new JointedInformation { rigidbodies = rigidbodies.ToArray(), joints = joints.ToArray() };
+        return new JointedInformation();
     }
 }

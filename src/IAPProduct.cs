@@ -3,7 +3,7 @@ using UnityEngine.Purchasing;
 
 public class IAPProduct
 {
-    public string productID;
+    string productID;
     Action onBuySuccess;
 
     public IAPProduct(string productID, Action onBuySuccess)
