@@ -9,18 +9,15 @@ namespace UnityEngine
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         readonly System.Threading.Tasks.Task<byte[]> request;
-        public string url { get; }
-
         public WWW(string url)
         {
-            this.url = url;
             var client = new System.Net.Http.HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
             request = client.GetByteArrayAsync(url);
         }
 
         public bool isDone => request.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public string error => !isDone ? null : request.IsFaulted ? request.Exception.GetBaseException().Message : request.IsCanceled ? "Request timeout" : null;
+        public string error => !isDone ? null : request.IsFaulted ? request.Exception.GetBaseException().Message : null;
         public byte[] bytes => isDone && error == null ? request.Result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public void Dispose() { }
