@@ -56,7 +56,6 @@ namespace Spine
 
         public AnimationState(SkeletonData data) { this.data = data; }
 
-
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             Animation animation = data.FindAnimation(animationName) ?? throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));

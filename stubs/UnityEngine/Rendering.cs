@@ -23,7 +23,6 @@ namespace UnityEngine
             var local = new Vector3(((position.x - r.x) / r.width * 2 - 1) * orthographicSize * aspect, ((position.y - r.y) / r.height * 2 - 1) * orthographicSize, position.z);
             return transform.position + transform.rotation * local;
         }
-
     }
 
     public class Renderer : Component

@@ -238,6 +238,5 @@ namespace UnityEngine
             s[i] = size - ParentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
             sizeDelta = s;
         }
-
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
