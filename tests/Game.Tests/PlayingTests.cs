@@ -407,15 +407,19 @@ public class PlayingTests : GameTest
     [Fact]
     public void SaveMeVideoButtonTurnsOnWhenTheConnectionCheckIsAnsweredAndTheVideoRevives()
     {
-        // The check asks http://google.com; a listener on this machine answers it as the proxy.
+        // The check asks http://google.com; a listener on this machine answers it as the proxy. It answers
+        // every request, as a check still pending from an earlier test may reach it first.
         var server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
         _ = Task.Run(async () =>
         {
-            using var client = await server.AcceptTcpClientAsync();
-            var request = new StreamReader(client.GetStream());
-            while (await request.ReadLineAsync() is { Length: > 0 }) { }
-            await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+            while (true)
+            {
+                using var client = await server.AcceptTcpClientAsync();
+                var request = new StreamReader(client.GetStream());
+                while (await request.ReadLineAsync() is { Length: > 0 }) { }
+                await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+            }
         });
         var proxy = HttpClient.DefaultProxy;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
