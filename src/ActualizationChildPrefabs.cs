@@ -46,7 +46,7 @@ public class ActualizationChildPrefabs : MonoBehaviour
             Destroy(c);
         }
         instance.name = "[U] " + prefab.name + "_" + this.name;
-        instance.localScale = new Vector2(1f, 1f);
+        instance.localScale = new Vector3(1f, 1f, 1f);
         instance.SetSiblingIndex(original.GetSiblingIndex());
         
 

@@ -66,6 +66,10 @@ public class BackgroundAudioController : MonoBehaviour
         {
             Destroy(TweenAction);
         }
+        if (TweenSilentAction != null)
+        {
+            Destroy(TweenSilentAction);
+        }
         float duration = _duration;
         float delay = Enable ? _duration : 0f;
         float volumeTo = 0.0f;
@@ -85,12 +89,12 @@ public class BackgroundAudioController : MonoBehaviour
         TweenAction = global::TweenAction.addTweenAction(gameObject, (value) =>
         {
             AudioSource.volume = Mathf.Lerp(currentVolume, volumeTo, value);
-        }, new Vector2(0, 1), duration).ignoreTimeScale(true);
+        }, new Vector2(0, 1), duration, curve).ignoreTimeScale(true);
         TweenAction.clampDeltaTime = 0.03f;
         TweenSilentAction = global::TweenAction.addTweenAction(gameObject, (value) =>
         {
             SilentAudioSource.volume = Mathf.Lerp(currentVolumeSilent, SilentVolumeTo, value);
-        }, new Vector2(0, 1), duration).ignoreTimeScale(true);
+        }, new Vector2(0, 1), duration, curve).ignoreTimeScale(true);
         TweenSilentAction.clampDeltaTime = 0.03f;
     }
 

@@ -35,8 +35,8 @@ public class CoinViewController : MonoBehaviour
             Destroy(action);
         }
 
-        // While CurrentCoin is negative, as its initial -1 is, the tween starts from the stored
-        // balance. A drop or no change, say 500 to 300, is given duration 0.
+        // The tween starts from the balance shown last (the stored one while CurrentCoin is still
+        // its initial -1). A drop or no change, say 500 to 300, is given duration 0.
         var from = (CurrentCoin < 0 ? GamePref.getCoin() : CurrentCoin);
         var to = GamePref.getCoin();
 
@@ -55,6 +55,7 @@ public class CoinViewController : MonoBehaviour
         }
 
         text.text = CoinToString(coin);
+        CurrentCoin = coin;
     }
 
     ShopCoinController shopCoin;

@@ -58,7 +58,7 @@ public class CountdownController : MonoBehaviour {
 
         string returnString = string.Empty;
 
-        if (span.Hours != 0) {
+        if (span.TotalHours >= 1) {
             returnString = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Days * 24 + span.Hours, span.Minutes, span.Seconds);
         } else {
             returnString = string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);

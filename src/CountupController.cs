@@ -23,7 +23,7 @@ public class CountupController : MonoBehaviour {
     }
 
     IEnumerator updateTime(float delay) {
-        yield return new WaitForSeconds(delay);
+        yield return new WaitForSecondsRealtime(delay);
         if (!stop) {
             text.text = secondsToString(currentTime);
         }

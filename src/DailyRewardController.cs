@@ -1,8 +1,8 @@
 /*
  * Runs the seven-day daily reward popup. The day index and the claimed-today mark live in
- * DailyRewardPref. Collect grants the current day's items, marks today claimed and swaps in the
- * bonus button, which grants the next day's items after a reward ad. Rewards are items through
- * ItemPref and coins through GamePref. While the popup is enabled it calls showAds(false), and
+ * DailyRewardPref. Collect grants the current day's items, marks today claimed and, before day 6,
+ * swaps in the bonus button, which grants the next day's items after a reward ad. Rewards are
+ * items through ItemPref and coins through GamePref. While the popup is enabled it calls showAds(false), and
  * showAds(true) once disabled, unless ads were removed.
  */
 using System;
@@ -112,7 +112,7 @@ public class DailyRewardController : MonoBehaviour
 
         UpdateUI(dayID + 1);
         collectButton.gameObject.SetActive(false);
-        freeCollectButton.gameObject.SetActive(true);
+        freeCollectButton.gameObject.SetActive(dayID + 1 < 7);
     }
 
     public void FreeCollectButton()
@@ -140,8 +140,8 @@ public class DailyRewardController : MonoBehaviour
     }
 
     /// <summary>
-    /// Indexes above 6 match no case and grant nothing; the bonus after day 6, for example, asks
-    /// for index 7.
+    /// Indexes above 6 match no case and grant nothing, so the bonus button is offered only while a
+    /// next day exists.
     /// </summary>
     private static void applyReward(int index)
     {

@@ -27,7 +27,7 @@ public class ExecuteOnMainThreadController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Drains the whole queue each frame and skips nulls; exceptions are swallowed, so one
+        // Drains the whole queue each frame and skips nulls; exceptions are logged, so one
         // failing action does not stop the rest.
         while (GlobalFunction.ExecuteOnMainThread.Count > 0)
         {
@@ -38,8 +38,9 @@ public class ExecuteOnMainThreadController : MonoBehaviour
                 {
                     actionToExecute();
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    Debug.LogException(e);
                 }
             }
         }

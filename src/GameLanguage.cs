@@ -62,7 +62,7 @@ public static class GameLanguage
         public GameTexts(string str)
         {
             List<GameText> textList = new List<GameText>();
-            string[] lines = str.Split(new char[] { '\n' });
+            string[] lines = str.Split(new char[] { '\r', '\n' });
             foreach (string line in lines)
             {
                 if (line.Length > 0)

@@ -18,17 +18,15 @@ public class HealthItemController : ItemInterface
     public void onHealthItemCollide(GameObject health, Collider2D coll){
         var archer = SybeViaFunc.getParent(coll.transform, typeof(StickmanArcherCharacter)).GetComponent<StickmanArcherCharacter>();
         if (archer != null){
-            setOwner(archer.gameObject);
-
-            archer.addHealth(archer.health.maximumHealth);
+            if (setOwner(archer.gameObject))
+                archer.addHealth(archer.health.maximumHealth);
         }
     }
     
     public void onHealthItemCollide(GameObject health, StickmanArcherCharacter archer){
         if (archer != null){
-            setOwner(archer.gameObject);
-            
-            archer.addHealth(archer.health.maximumHealth);
+            if (setOwner(archer.gameObject))
+                archer.addHealth(archer.health.maximumHealth);
         }
     }
 

@@ -49,8 +49,8 @@ public class ItemPanelButton : MonoBehaviour
     public void initShowPanel()
     {
         panel.transform.position = new Vector3(-346.2f, panel.transform.position.y, panel.transform.position.z);
-        anim.SetBool("show", true);
         panel.showPanel(true);
+        anim.SetBool("show", true);
         setShow(true);
     }
 

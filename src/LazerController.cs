@@ -37,9 +37,8 @@ public class LazerController : MonoBehaviour
 
 		float distance = Vector3.Distance(start, end);
 		// Tiling follows the beam's length: a 6-unit beam with textureLengthScale 3 repeats the
-		// texture twice. This edits the shared material, so every renderer using that material
-		// changes too.
-		LazerLine.sharedMaterial.mainTextureScale = new Vector2(distance / textureLengthScale, 1);
-		LazerLine.sharedMaterial.mainTextureOffset -= new Vector2(Time.deltaTime * textureScrollSpeed, 0);
+		// texture twice. This edits the beam's own copy of the material, so other beams keep theirs.
+		LazerLine.material.mainTextureScale = new Vector2(distance / textureLengthScale, 1);
+		LazerLine.material.mainTextureOffset -= new Vector2(Time.deltaTime * textureScrollSpeed, 0);
 	}
 }

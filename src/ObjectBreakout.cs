@@ -32,6 +32,7 @@ public class ObjectBreakout : MonoBehaviour {
                 Destroy(moved.gameObject, destroytime);
             }
             Destroy(gameObject);
+            onBreakOut.Invoke();
         } else {
             Rigidbody2D rigid2 = GetComponent<Rigidbody2D>();
             if (rigid2 != null) {

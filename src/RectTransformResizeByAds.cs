@@ -1,8 +1,8 @@
 /*
  * Reserves space at the top of a panel for a banner ad. Start applies the current state once and
- * then reapplies the same check on every BannerAdsVisibility change. ShowAds pulls the top edge
- * down by a fixed fraction of the parent canvas height, and NonAds sets it back to zero. Both
- * raise OnDimensionChange so listeners can lay out again.
+ * then reapplies the same check on every BannerAdsVisibility change until it is destroyed. ShowAds
+ * pulls the top edge down by a fixed fraction of the parent canvas height, and NonAds sets it back
+ * to zero. Both raise OnDimensionChange so listeners can lay out again.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,6 +22,7 @@ public class RectTransformResizeByAds : MonoBehaviour {
     }
     public bool isAdsShowing;
     public UnityEvent OnDimensionChange = new UnityEvent();
+    System.Action<bool> onVisibilityChange;
     private void Start()
     {
         if (!isShowAds())
@@ -34,7 +35,7 @@ public class RectTransformResizeByAds : MonoBehaviour {
         }
         // this != null uses Unity's overloaded equality, which is false once the component is
         // destroyed, so later visibility events leave a destroyed panel alone.
-        BannerAdsVisibility.OnBannerAdsVisibilityChange += delegate (bool visible)
+        BannerAdsVisibility.OnBannerAdsVisibilityChange += onVisibilityChange = delegate (bool visible)
         {
             if (this != null)
             {
@@ -48,6 +49,11 @@ public class RectTransformResizeByAds : MonoBehaviour {
                 }
             }
         };
+    }
+
+    private void OnDestroy()
+    {
+        BannerAdsVisibility.OnBannerAdsVisibilityChange -= onVisibilityChange;
     }
 
     bool isShowAds()

@@ -21,8 +21,8 @@ public class RectTransformTouch : MonoBehaviour {
             if (rectTransform.rect.Contains(transform.InverseTransformPoint(mousePos)))
             {
                 onTouchDown.Invoke(); 
+                inTouchDown = true;
             }
-            inTouchDown = true;
         }
         if (Input.GetMouseButtonUp(0) && inTouchDown)
         {

@@ -43,7 +43,7 @@ public class SaveMeMenuController : MonoBehaviour{
     }
 
     private IEnumerator checkInternetConnection(System.Action<bool> action){
-         WWW www = new WWW("http://google.com");
+         using WWW www = new WWW("http://google.com");
 		 yield return www;
 		 if (www.error != null) {
 		    action(false);

@@ -20,7 +20,7 @@ public class ShopCoinPriceUpdate : MonoBehaviour {
             Text price = itemInfo.Find("Preview/Cost").GetComponent<Text>();
 
             int numberOfCoin = ShopCoinItem.coin;
-            int numberFreeCoin = 0;
+            int numberFreeCoin = ShopCoinItem.freecoin;
             if (numberFreeCoin > 0)
             {
                 if (numberFreeCoin < numberOfCoin)

@@ -134,8 +134,8 @@ public class StickmanArcherCharacter : MonoBehaviour {
     public bool _OnArrowTriggerEnter(GameObject arrow, Collider2D coll) {
         if (coll.GetComponent<HealthItemController>()) {
             HealthItemController healthItem = coll.GetComponent<HealthItemController>();
-            healthItem.setOwner(gameObject);
-            addHealth(health.maximumHealth);
+            if (healthItem.setOwner(gameObject))
+                addHealth(health.maximumHealth);
             return true;
         } else {
             ItemPanelController itemPanel = FindObjectOfType<ItemPanelController>();
@@ -320,7 +320,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
         if (GamePref.isBloodCount) {/// blood drop to text
             BloodCountController live = Instantiate<BloodCountController>(Resources.Load<BloodCountController>("Blood Count"), SybeViaFunc.getParent(transform, typeof(Canvas)), false);
             live.transform.position = archer.rectTransform.TransformPoint(new Vector2(archer.rectTransform.rect.center.x, archer.rectTransform.rect.max.y) + new Vector2(0, 36));
-            live.SetText(headshot ? 2000 : 1000);
+            live.SetText(lastHitHeadshot ? 2000 : 1000);
         }
         if (coll != null) {
             lastImpactInfo = new LastImpactInfo() {

@@ -138,23 +138,22 @@ public class StickmanArcherController : MonoBehaviour {
 
 	public bool UseSkill () {
 		if (UsingSkill) return false;
-		setSpecialWeapon (true);
 		if (anim.IsPlaying (idleState)) {
 			updateRival (true);
 			if (rival != null) {
+				setSpecialWeapon (true);
 				transform.localScale = new Vector3 (UniversalFunc.laydau (rival.transform.position.x - transform.position.x) * Mathf.Abs (transform.localScale.x), transform.localScale.y, transform.localScale.z);
 				UsingSkill = true;
 				anim.Play (skillState);
-				if (startGenerator != null) {
-					startGenerator.StartCoroutine (SybeViaFunc.delayCoroutine (() => {
-						ApplySkill ();
-					}, SkillApplyTime));
-					startGenerator.StartCoroutine (SybeViaFunc.delayCoroutine (() => {
-						UsingSkill = false;
-						setSpecialWeapon (false);
-						idle ();
-					}, anim [skillState].length));
-				}
+				MonoBehaviour runner = startGenerator != null ? (MonoBehaviour) startGenerator : this;
+				runner.StartCoroutine (SybeViaFunc.delayCoroutine (() => {
+					ApplySkill ();
+				}, SkillApplyTime));
+				runner.StartCoroutine (SybeViaFunc.delayCoroutine (() => {
+					UsingSkill = false;
+					setSpecialWeapon (false);
+					idle ();
+				}, anim [skillState].length));
 				OnUseSkill.Invoke ();
 				return true;
 			} else {
@@ -380,7 +379,7 @@ public class StickmanArcherController : MonoBehaviour {
 		return UnityEngine.Random.Range (0, 100) % 2 == 0 ? 1 : -1;
 	}
 
-	WeaponGenerator[] arrowPosition;
+	WeaponGenerator[] arrowPosition = new WeaponGenerator[0];
 	public Action onShotArrow = delegate {
 	};
 	public void shot (float arrowForce, float angle, Vector3 destPos) {

@@ -62,7 +62,7 @@ public class StickmanArmorUpdate : MonoBehaviour {
 	public static string GetGameObjectPath(Transform _transform, Transform parent)
 	{
 		Transform t = _transform;
-		if (t.parent == parent) 
+		if (t == parent) 
 		{ 
 			return string.Empty; 
 		}

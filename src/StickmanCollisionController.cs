@@ -19,7 +19,7 @@ public class StickmanCollisionController : MonoBehaviour {
 		ColliderShapness col = collision.gameObject.GetComponent<ColliderShapness> ();
 		float shapness = col == null ? 1 : col.sharpness;
 		float mass1 = collision.collider.attachedRigidbody == null ? 1 : collision.collider.attachedRigidbody.mass;
-		float mass2 = collision.contacts[0].collider.attachedRigidbody == null ? 1 : collision.contacts[0].collider.attachedRigidbody.mass;
+		float mass2 = collision.otherCollider.attachedRigidbody == null ? 1 : collision.otherCollider.attachedRigidbody.mass;
 		float maxSpeed = mass2 < mass1 ? 2 - mass2 / mass1 : (mass1 / mass2);
 		float damage = SybeViaFunc.collisionVelocity (collision).magnitude * maxSpeed * shapness;
 		if (damage < minimumDamage) {

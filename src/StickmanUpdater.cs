@@ -125,6 +125,8 @@ public class StickmanUpdater : MonoBehaviour
 		foreach (Transform child in childs)
 		{
 			int typeID = Array.IndexOf(originLayers, child.gameObject.layer);
+			if (typeID < 0)
+				typeID = Array.IndexOf(normalType ? type2Layers : type1Layers, child.gameObject.layer);
 			if (typeID >= 0)
 				child.gameObject.layer = normalType ? type1Layers[typeID] : type2Layers[typeID];
 		} 

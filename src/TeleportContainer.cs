@@ -28,7 +28,7 @@ public class TeleportContainer : MonoBehaviour
         if (moveFrom)
         {
             Vector2 diffPosition = this.from.transform.position - this.transform.position;
-            this.transform.Translate((Vector3)Vector2.ClampMagnitude(diffPosition, this.fromSpeed * deltaTime));
+            this.transform.Translate((Vector3)Vector2.ClampMagnitude(diffPosition, this.fromSpeed * deltaTime), Space.World);
             if (diffPosition.magnitude <= 0.01f)
             {
                 switchStation();
@@ -95,7 +95,7 @@ public class TeleportContainer : MonoBehaviour
     bool isJointConnectedBodyInTransform(Joint2D joint, Transform parent)
     {
         var rigid = getConnectedRigidbody(joint);
-        if (isChildOf(rigid.transform, parent))
+        if (rigid != null && isChildOf(rigid.transform, parent))
         {
             return true;
         }

@@ -183,11 +183,11 @@ public class UniversalFunc{
 	}
 
 	/// <summary>
-	/// The cast truncates toward zero, so negative inputs are pushed down by one: -2.5 becomes -2,
-	/// then -3.
+	/// The cast truncates toward zero, so negative inputs with a fraction are pushed down by one:
+	/// -2.5 becomes -2, then -3, while -2.0 stays -2.
 	/// </summary>
 	public static long FloorToLong(double x) {
-		if (x < 0.0) {
+		if (x < 0.0 && x != (long)x) {
 			return (long)x - 1;
 		} else {
 			return (long)x;

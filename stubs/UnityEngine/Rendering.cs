@@ -28,6 +28,17 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial;
+        bool ownMaterial;
+        /// <summary>This renderer's own copy of sharedMaterial, made on first use and used from then on.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial && sharedMaterial != null) sharedMaterial = Instantiate(sharedMaterial);
+                ownMaterial = true;
+                return sharedMaterial;
+            }
+        }
     }
 
     public sealed class SpriteRenderer : Renderer

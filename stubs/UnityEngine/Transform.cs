@@ -101,6 +101,7 @@ namespace UnityEngine
         public Transform Find(string path)
         {
             Transform t = this;
+            if (path.Length == 0) return t;
             foreach (string part in path.Split('/'))
             {
                 t = t.children.FirstOrDefault(c => c.name == part);

@@ -57,6 +57,12 @@ public class ItemTests : GameTest
         Assert.False(items.transform.Find("Health").gameObject.activeSelf);
         items._showPanel();
         Assert.True(items.transform.Find("Health").gameObject.activeSelf);
+
+        // The panel saved as shown starts shown, its items too.
+        items._hidePanel();
+        new GameObject("ItemPanelButton").AddComponent<ItemPanelButton>().panel = items;
+        Engine.Step();
+        Assert.True(items.transform.Find("Health").gameObject.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
 

@@ -142,7 +142,9 @@ public static class PlayingScene
     {
         go.AddComponent<StickmanArcherCharacter>();
         Add<HealthController>(go.transform, "Health").maximumHealth = 200;
-        var skill = Node(Node(Node(go.transform, "Stickman").transform, "Pelvis_BBB").transform, "Skill", typeof(ArmorUpdateRegister));
+        var stickman = Node(go.transform, "Stickman").transform;
+        Node(stickman, "Hat", typeof(ArmorUpdateRegister));
+        var skill = Node(Node(stickman, "Pelvis_BBB").transform, "Skill", typeof(ArmorUpdateRegister));
         var info = go.AddComponent<StickmanSkillInformation>();
         info.SkillClip = new AnimationClip { length = 0.5f };
         info.SkillLoadingTime = 2;

@@ -61,6 +61,7 @@ public class RewardTests : GameTest
             var daily = Object.FindObjectsOfType<DailyRewardController>().Last();
             daily.CollectButton();
             daily.CollectButton();
+            Assert.Equal(day < 6, daily.freeCollectButton.gameObject.activeSelf);
             DailyRewardController.checkDailyReward();
             Engine.Step();
             Assert.Equal(day + 1, Object.FindObjectsOfType<DailyRewardController>().Length);

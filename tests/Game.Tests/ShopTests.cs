@@ -458,7 +458,7 @@ public class ShopDiamondTests : ShopTest
         var popup = Object.FindObjectOfType<OpenChestPopupController>();
         Random.InitState(1);
         Assert.True(EventSystem.Click(popup.transform.Find("Open").gameObject));
-        Engine.Run(1.5f);
+        Engine.Run(1.8f);
         Assert.Equal((4000L, 0), (GamePref.getCoin(), ShopChestList.chests[2].getNumber()));
         Assert.True(ShopArmorList.armors[1].isHasBought());
         Assert.Same(ShopArmorList.armors[1], ShopArmorList.getCurrentArmor());

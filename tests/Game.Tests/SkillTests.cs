@@ -17,6 +17,7 @@ public class SkillTests : GameTest
         PlayingScene.Load();
         var bar = PlayingScene.Player.GetComponentInChildren<StickmanSkillViewController>().TopImage;
         var bot = PlayingScene.Bot;
+        Assert.NotNull(PlayingScene.Player.archer.transform.Find("Hat"));
 
         Engine.Run(1);
         Assert.Equal(0.5f, bar.fillAmount, 1);
@@ -24,6 +25,35 @@ public class SkillTests : GameTest
         if (id == "spiderman") Assert.True(bot.freeze);
         else Assert.Equal(100, bot.health.currentHealth);
         Assert.True(bar.fillAmount < 0.5f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ASkillIsRefusedUnlessIdleEndsWithoutStartGeneratorAndASpecialWeaponAtStartCannotShoot()
+    {
+        ShopArmorList.armors[1].pref.buy();
+        ShopArmorList.setCurrentArmor(1);
+        PlayingScene.Load(withGenerator: false);
+        var archer = PlayingScene.Player.archer;
+        archer.setBow(0.5f, 0.5f);
+        Assert.False(archer.UseSkill());
+        Assert.False(archer.SpecialWeapon);
+        archer.idle();
+        Assert.True(archer.UseSkill());
+        Engine.Run(0.6f);
+        Assert.False(archer.UsingSkill || archer.SpecialWeapon);
+        Assert.True(archer.isShootable());
+
+        var prefab = Resources.Load<StickmanArcherCharacter>(WeaponPref.weapons[0].resourceName);
+        prefab.GetComponentInChildren<StickmanArcherController>(true).SpecialWeapon = true;
+        var special = Object.Instantiate(prefab, PlayingScene.Player.transform.parent, false);
+        Engine.Step();
+        special.archer.shot(300, 30, Vector3.zero);
+        Assert.False(special.archer.isShootable());
+
+        var bot = PlayingScene.Bot;
+        bot.GetComponentInParent<StickmanUpdater>().updateType(true);
+        Assert.Equal(8, bot.archer.gameObject.layer);
         Assert.Empty(Engine.exceptions);
     }
 
