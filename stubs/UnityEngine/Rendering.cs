@@ -34,8 +34,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!ownMaterial && sharedMaterial != null) sharedMaterial = Instantiate(sharedMaterial);
-                ownMaterial = true;
+                if (!ownMaterial && sharedMaterial != null) { sharedMaterial = Instantiate(sharedMaterial); ownMaterial = true; }
                 return sharedMaterial;
             }
         }
