@@ -31,7 +31,7 @@ public class AchievementItemController : MonoBehaviour {
 		int value = info.script.pref.getValue ();
 		if (info.script.rewardOnceADay) {
 			Count.GetComponentInChildren<Text> ().text = "<color=\"#00ffff\">" + Mathf.Min (value, info.script.maximumValue).ToString() + "</color>/" + info.script.maximumValue.ToString();
-			Count.Find ("Process/Top").GetComponent<Image>().fillAmount = Mathf.Clamp ((float)value / (float)info.script.maximumValue, 0f, 1f);
+			Count.Find ("Process/Top").GetComponent<Image>().fillAmount = Mathf.Clamp ((float)value / info.script.maximumValue, 0f, 1f);
 		} else {
 			// Reward mutiple time
 			if (value >= info.script.maximumValue) {

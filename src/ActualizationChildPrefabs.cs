@@ -51,7 +51,6 @@ public class ActualizationChildPrefabs : MonoBehaviour
         
 
         RectTransform re = original.GetComponent<RectTransform>();
-        RectTransform rep = original.parent.GetComponent<RectTransform>();
 
 
         RectTransform r = instance.GetComponent<RectTransform>();
@@ -67,7 +66,6 @@ public class ActualizationChildPrefabs : MonoBehaviour
 
             r.position = original.position;
 
-            Vector2 amin = re.position;
             Vector2 ashape = re.pivot;
             Vector2 bpivot = r.pivot;
 

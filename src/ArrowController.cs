@@ -239,7 +239,7 @@ public class ArrowController : MonoBehaviour
         Vector2 vector = transform.TransformPoint(new Vector2(10, 0)) - transform.position;
         float magnitude = speed / vector.magnitude;
         Vector2 force = vector * magnitude * ShotForceScale;
-        Vector2[] positionANdVelocity = getPositionAfterTime(transform.position, force, (Vector2)Physics2D.gravity * rigidBody.gravityScale, forceTime);
+        Vector2[] positionANdVelocity = getPositionAfterTime(transform.position, force, Physics2D.gravity * rigidBody.gravityScale, forceTime);
         transform.position = positionANdVelocity[0];
         rigidBody.velocity = positionANdVelocity[1];
         if (anim != null)
@@ -381,7 +381,6 @@ public class ArrowController : MonoBehaviour
 
         Vector2 velocity = -SybeViaFunc.collisionVelocity(collision);
 		Rigidbody2D c = collision.collider.attachedRigidbody;
-		Rigidbody2D p = GetComponent<Rigidbody2D>();
         Vector3 origin = record.statuses[0].position;
         Vector3 lerp2 = Vector2.LerpUnclamped(record.statuses[0].position, record.statuses[record.statuses.Length - 1].position, 2);
         Vector3 point = getHitPoint(origin, lerp2, collision.collider.gameObject);
@@ -441,7 +440,6 @@ public class ArrowController : MonoBehaviour
 			}
 			transform.SetParent(c != null && c.transform != null ? c.transform : collision.collider.transform);
 			Fixed(collision.collider);
-			Vector2 scale = transform.lossyScale;
             if (destroyDelay >= 0)
             {
                 invokeDestroy(destroyDelay);

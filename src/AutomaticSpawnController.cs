@@ -254,8 +254,7 @@ public class AutomaticSpawnController : MonoBehaviour
         var offset = rectTransform.TransformVector(archerRectTransform.rect.size / 2f);
         var min = (Vector2)(rectTransform.TransformPoint(rectTransform.rect.min) + offset);
         var max = (Vector2)(rectTransform.TransformPoint(rectTransform.rect.max) - offset);
-        Vector3 position = new Vector2(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y));
-        return position;
+        return new Vector2(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y));
     }
 
     private void oldStickarcherDie(Transform archer)

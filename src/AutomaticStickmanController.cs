@@ -107,16 +107,15 @@ public class AutomaticStickmanController : MonoBehaviour
     {   
         var movableObject = rectTransform.GetComponentInParent<MovableObject>();
         if (movableObject == null) {
-            var parentTransform = rectTransform;
             Vector2 position;
             if (randomHit >= 0)
             {
-                position = (Vector2)parentTransform.TransformPoint(Vector2.LerpUnclamped(parentTransform.rect.min, parentTransform.rect.max, UnityEngine.Random.Range(0.5f - randomHit * 0.5f, 0.5f + randomHit * 0.5f)));
+                position = (Vector2)rectTransform.TransformPoint(Vector2.LerpUnclamped(rectTransform.rect.min, rectTransform.rect.max, UnityEngine.Random.Range(0.5f - randomHit * 0.5f, 0.5f + randomHit * 0.5f)));
             }
             else
             {
                 var randomValue = UnityEngine.Random.Range(randomHit, -randomHit);
-                position = (Vector2)parentTransform.TransformPoint(Vector2.LerpUnclamped(parentTransform.rect.min, parentTransform.rect.max, randomValue < 0 ? randomValue : 1 + randomValue));
+                position = (Vector2)rectTransform.TransformPoint(Vector2.LerpUnclamped(rectTransform.rect.min, rectTransform.rect.max, randomValue < 0 ? randomValue : 1 + randomValue));
             }
             position.x = rectTransform.position.x;
             return position;
@@ -135,15 +134,13 @@ public class AutomaticStickmanController : MonoBehaviour
 
             p1 += new Vector2(0, offset.y);
             p2 += new Vector2(0, offset.y);
-            var position = Vector2.Lerp(p1, p2, UnityEngine.Random.Range(0f, 1));
-            return position;
+            return Vector2.Lerp(p1, p2, UnityEngine.Random.Range(0f, 1));
         }
     }
 
     IEnumerator orderShot(float normalizedAngle, float force, float shotDelay, float delay, Transform destination, float randomHit)
     {
         yield return new WaitForSeconds(delay);
-        var normalizedForce = Mathf.Max(Mathf.Min(1, (force-minForce) / maxForce));
         var bowDuration = normalizedAngle * 0.5f;
         var pullDuration = 0.3f;
         StartCoroutine(bow(normalizedAngle, bowDuration, 0));

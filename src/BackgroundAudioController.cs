@@ -60,7 +60,7 @@ public class BackgroundAudioController : MonoBehaviour
     public AnimationCurve VolumeDownCurve;
     TweenAction TweenAction;
     TweenAction TweenSilentAction;
-    void UpdateSound(float _duration = 0.3f, AnimationCurve curve = null)
+    void UpdateSound(float duration = 0.3f, AnimationCurve curve = null)
     {
         if (TweenAction != null)
         {
@@ -70,8 +70,6 @@ public class BackgroundAudioController : MonoBehaviour
         {
             Destroy(TweenSilentAction);
         }
-        float duration = _duration;
-        float delay = Enable ? _duration : 0f;
         float volumeTo = 0.0f;
         float SilentVolumeTo = 0.2f;
         if (Enable)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Linq = System.Linq.Enumerable;
+using System.Linq;
 using UnityEngine.Events;
 
 public class BoomGuideController : MonoBehaviour {
@@ -26,7 +26,7 @@ public class BoomGuideController : MonoBehaviour {
         boomGuideView.gameObject.SetActive(true);
 
         var player = FindObjectOfType<DragConsoleController>();
-        var itemCanvas = Linq.LastOrDefault(Linq.OrderBy(FindObjectsOfType<Canvas>(), _canvas => _canvas.sortingOrder)).transform;
+        var itemCanvas = FindObjectsOfType<Canvas>().OrderBy(canvas => canvas.sortingOrder).LastOrDefault().transform;
         var boomObject = Instantiate(boomPrefab, itemCanvas, false);
         boomObject.transform.SetAsFirstSibling();
         boomObject.onExplode.AddListener(() =>

@@ -41,7 +41,7 @@ public class BowGuideController : MonoBehaviour {
             float t = span * i;
             dots[i].transform.position = origin + new Vector3(v.x * t + a.x * t * t / 2, v.y * t + a.y * t * t / 2, 0);
 
-            float _scale = ((float)i) / (dots.Length - 1f);
+            float _scale = i / (dots.Length - 1f);
             float scale = scaleCurve.Evaluate(_scale);
             dots[i].transform.localScale = new Vector3(scale, scale, scale);
 
