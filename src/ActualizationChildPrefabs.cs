@@ -66,11 +66,11 @@ public class ActualizationChildPrefabs : MonoBehaviour
 
             r.position = original.position;
 
-            Vector2 ashape = re.pivot;
-            Vector2 bpivot = r.pivot;
+            Vector2 originalPivot = re.pivot;
+            Vector2 instancePivot = r.pivot;
 
-            Vector2 newpivot = bpivot - ashape;
-            Vector2 newP = new Vector2(newpivot.x * r.rect.width * r.localScale.x, newpivot.y * r.rect.height * r.localScale.y);
+            Vector2 pivotOffset = instancePivot - originalPivot;
+            Vector2 newP = new Vector2(pivotOffset.x * r.rect.width * r.localScale.x, pivotOffset.y * r.rect.height * r.localScale.y);
             r.localPosition = new Vector2(r.localPosition.x + newP.x, r.localPosition.y + newP.y);
         }
     }
@@ -79,11 +79,11 @@ public class ActualizationChildPrefabs : MonoBehaviour
     {
         for (int i = 0; i < trans.childCount; i++)
         {
-            StartCoroutine(Start(.2f, trans.GetChild(i).gameObject));
+            StartCoroutine(destroyAfterDelay(.2f, trans.GetChild(i).gameObject));
         }
     }
 
-    System.Collections.IEnumerator Start(float delay,GameObject gameobject)
+    System.Collections.IEnumerator destroyAfterDelay(float delay,GameObject gameobject)
     {
         yield return new WaitForSeconds(delay);
         DestroyImmediate(gameobject);

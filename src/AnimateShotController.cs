@@ -52,17 +52,17 @@ public class AnimateShotController : MonoBehaviour
         };
     }
 
-    void Play(Transform ParticleSystem)
+    void Play(Transform root)
     {
-        foreach (var particle in ParticleSystem.GetComponentsInChildren<ParticleSystem>(true))
+        foreach (var particle in root.GetComponentsInChildren<ParticleSystem>(true))
         {
             particle.Play();
         }
     }
 
-    void Stop(Transform ParticleSystem)
+    void Stop(Transform root)
     {
-        foreach (var particle in ParticleSystem.GetComponentsInChildren<ParticleSystem>(true))
+        foreach (var particle in root.GetComponentsInChildren<ParticleSystem>(true))
         {
             particle.Stop();
         }

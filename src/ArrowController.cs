@@ -176,9 +176,9 @@ public class ArrowController : MonoBehaviour
             }
         }
     }
-    private float offsetOfAngle(float param, float origin)
+    private float offsetOfAngle(float fromAngle, float toAngle)
     {
-        float offset = origin - param + 180;
+        float offset = toAngle - fromAngle + 180;
         if (offset >= 360)
         {
             offset = offset % 360;
@@ -380,7 +380,7 @@ public class ArrowController : MonoBehaviour
         }
 
         Vector2 velocity = -SybeViaFunc.collisionVelocity(collision);
-		Rigidbody2D c = collision.collider.attachedRigidbody;
+		Rigidbody2D hitRigidbody = collision.collider.attachedRigidbody;
         Vector3 origin = record.statuses[0].position;
         Vector3 lerp2 = Vector2.LerpUnclamped(record.statuses[0].position, record.statuses[record.statuses.Length - 1].position, 2);
         Vector3 point = getHitPoint(origin, lerp2, collision.collider.gameObject);
@@ -433,12 +433,12 @@ public class ArrowController : MonoBehaviour
                 transform.rotation = rotation;
             }
             RectTransform r = GetComponent<RectTransform>();
-			float p2 = (alwaysMaxPiercing?1:piercingValue) * piercing * r.rect.width * transform.lossyScale.x; //透入物中的比例长度
+			float penetration = (alwaysMaxPiercing?1:piercingValue) * piercing * r.rect.width * transform.lossyScale.x; //透入物中的比例长度
 			if (refixPosition)
 			{
-				transform.position = point + (transform.rotation * new Vector2(p2, 0));
+				transform.position = point + (transform.rotation * new Vector2(penetration, 0));
 			}
-			transform.SetParent(c != null && c.transform != null ? c.transform : collision.collider.transform);
+			transform.SetParent(hitRigidbody != null && hitRigidbody.transform != null ? hitRigidbody.transform : collision.collider.transform);
 			Fixed(collision.collider);
             if (destroyDelay >= 0)
             {
@@ -573,10 +573,10 @@ public class ArrowController : MonoBehaviour
     public void invokeDestroy(float time)
     {
         stopDestroy();
-        destroyCoroutine = StartCoroutine(Destroy(time));
+        destroyCoroutine = StartCoroutine(destroyAfter(time));
     }
 
-    IEnumerator Destroy(float time)
+    IEnumerator destroyAfter(float time)
     {
         yield return new WaitForSeconds(time);
         Destroy(gameObject);

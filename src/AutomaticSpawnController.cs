@@ -134,9 +134,9 @@ public class AutomaticSpawnController : MonoBehaviour
         RectTransform rectTransform = GetComponent<RectTransform>();
         RectTransform stickarcherRectTransform = automaticStickarcher.GetComponent<RectTransform>();
         Vector3 spawnPosition = getRandomPosition(rectTransform, stickarcherRectTransform);
-        var otherArrows = allStickman(FindObjectsOfType<AutomaticSpawnController>().Select(stkm => stkm.transform).ToArray());
+        var otherStickmen = allStickman(FindObjectsOfType<AutomaticSpawnController>().Select(stkm => stkm.transform).ToArray());
         var count = 0;
-        while (isOverlap(spawnPosition, stickarcherRectTransform, otherArrows) && count < 10)
+        while (isOverlap(spawnPosition, stickarcherRectTransform, otherStickmen) && count < 10)
         {
             count++;
 
@@ -218,12 +218,12 @@ public class AutomaticSpawnController : MonoBehaviour
         return list.ToArray();
     }
 
-    public static RectTransform[] getChildrens(Transform gameObject) 
+    public static RectTransform[] getChildrens(Transform parent) 
     {
-        RectTransform[] rectTransforms = new RectTransform[gameObject.transform.childCount];
-        for(int i = 0; i < gameObject.transform.childCount; i++)
+        RectTransform[] rectTransforms = new RectTransform[parent.childCount];
+        for(int i = 0; i < parent.childCount; i++)
         {
-            rectTransforms[i] = gameObject.transform.GetChild(i).GetComponent<RectTransform>();
+            rectTransforms[i] = parent.GetChild(i).GetComponent<RectTransform>();
         }
         return rectTransforms;
     }
@@ -262,9 +262,9 @@ public class AutomaticSpawnController : MonoBehaviour
         if (archer.GetComponentInChildren<MovableObject>(true)!= null)
         {
             Destroy(archer.GetComponentInChildren<MovableObject>(true));
-            foreach (var iTween in archer.GetComponentsInChildren<iTween>(true))
+            foreach (var tween in archer.GetComponentsInChildren<iTween>(true))
             {
-                Destroy(iTween);
+                Destroy(tween);
             }
         }
         StartCoroutine(SybeViaFunc.delayCoroutine(() =>

@@ -83,16 +83,16 @@ public class AutomaticStickmanController : MonoBehaviour
         }
         shotCount++;
         
-        var random = 0f;
+        var randomHit = 0f;
         if (currentRivalPerfaceShotCount >= UnityEngine.Random.Range(perfectShotCountMin, perfectShotCountMax))
         {
             currentRivalPerfaceShotCount = 0;
             rivalPerfectShotCount = UnityEngine.Random.Range(3, 6);
-            random = 1;
+            randomHit = 1;
         }
         else
         {
-            random = -1;
+            randomHit = -1;
         }
         currentRivalPerfaceShotCount++;
         if (archer.name.Contains("MagicCard"))
@@ -100,7 +100,7 @@ public class AutomaticStickmanController : MonoBehaviour
             angleValue = UnityEngine.Random.Range(0.12f, 0.35f);
         }
 
-        StartCoroutine(orderShot(angleValue, force, 1, 1, rival.archer.transform, random));
+        StartCoroutine(orderShot(angleValue, force, 1, 1, rival.archer.transform, randomHit));
     }
 
     public static Vector2 getRandomPosition(RectTransform rectTransform, float randomHit)

@@ -58,17 +58,17 @@ public class BackgroundAudioController : MonoBehaviour
     public AnimationCurve VolumeUpCurve;
     public float VolumeDownDuration;
     public AnimationCurve VolumeDownCurve;
-    TweenAction TweenAction;
-    TweenAction TweenSilentAction;
+    TweenAction loudTweenAction;
+    TweenAction silentTweenAction;
     void UpdateSound(float duration = 0.3f, AnimationCurve curve = null)
     {
-        if (TweenAction != null)
+        if (loudTweenAction != null)
         {
-            Destroy(TweenAction);
+            Destroy(loudTweenAction);
         }
-        if (TweenSilentAction != null)
+        if (silentTweenAction != null)
         {
-            Destroy(TweenSilentAction);
+            Destroy(silentTweenAction);
         }
         float volumeTo = 0.0f;
         float SilentVolumeTo = 0.2f;
@@ -84,16 +84,16 @@ public class BackgroundAudioController : MonoBehaviour
         }
         float currentVolume = AudioSource.volume;
         float currentVolumeSilent = SilentAudioSource.volume;
-        TweenAction = global::TweenAction.addTweenAction(gameObject, (value) =>
+        loudTweenAction = TweenAction.addTweenAction(gameObject, (value) =>
         {
             AudioSource.volume = Mathf.Lerp(currentVolume, volumeTo, value);
         }, new Vector2(0, 1), duration, curve).ignoreTimeScale(true);
-        TweenAction.clampDeltaTime = 0.03f;
-        TweenSilentAction = global::TweenAction.addTweenAction(gameObject, (value) =>
+        loudTweenAction.clampDeltaTime = 0.03f;
+        silentTweenAction = TweenAction.addTweenAction(gameObject, (value) =>
         {
             SilentAudioSource.volume = Mathf.Lerp(currentVolumeSilent, SilentVolumeTo, value);
         }, new Vector2(0, 1), duration, curve).ignoreTimeScale(true);
-        TweenSilentAction.clampDeltaTime = 0.03f;
+        silentTweenAction.clampDeltaTime = 0.03f;
     }
 
     public void PlayTing()

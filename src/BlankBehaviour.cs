@@ -43,9 +43,9 @@ public class BlankBehaviour : MonoBehaviour {
     /// Unlike DestroyGameObject, this removes whatever object is passed in, such as a single
     /// component.
     /// </summary>
-    public void Destroy(Object gameObject)
+    public void Destroy(Object target)
     {
-        Object.Destroy(gameObject);
+        Object.Destroy(target);
     }
 
     public void DestroyGameObject()

@@ -13,11 +13,11 @@ public class BottleBreakAnimation : MonoBehaviour
 
     public void PlayParticle()
     {
-        var ps = Instantiate(this, GetComponentInParent<Canvas>().transform, false);
-        ps.particleSystem = ps.GetComponentInChildren<ParticleSystem>(true);
+        var copy = Instantiate(this, GetComponentInParent<Canvas>().transform, false);
+        copy.particleSystem = copy.GetComponentInChildren<ParticleSystem>(true);
 
-        ps.gameObject.SetActive(true);
-        ps.transform.position = transform.position;
+        copy.gameObject.SetActive(true);
+        copy.transform.position = transform.position;
     }
 
     void Update()

@@ -41,12 +41,12 @@ public class BowGuideController : MonoBehaviour {
             float t = span * i;
             dots[i].transform.position = origin + new Vector3(v.x * t + a.x * t * t / 2, v.y * t + a.y * t * t / 2, 0);
 
-            float _scale = i / (dots.Length - 1f);
-            float scale = scaleCurve.Evaluate(_scale);
+            float progress = i / (dots.Length - 1f);
+            float scale = scaleCurve.Evaluate(progress);
             dots[i].transform.localScale = new Vector3(scale, scale, scale);
 
             SpriteRenderer sp = dots[i].transform.GetComponentInChildren<SpriteRenderer>();
-            Color c = new Color(_color.r, _color.g, _color.b, _color.a * colorCurve.Evaluate(_scale));
+            Color c = new Color(_color.r, _color.g, _color.b, _color.a * colorCurve.Evaluate(progress));
             sp.color = c;
         }
     }

@@ -75,15 +75,15 @@ public class ButtonLurchController : MonoBehaviour
 
             // PointerDown drives the press animation and sound. PointerClick, which needs press
             // and release on the object, drives onClicked.
-            var onPointerDown = new EventTrigger.Entry();
-            onPointerDown.eventID = EventTriggerType.PointerDown;
-            onPointerDown.callback.AddListener(onPointerEnter);
-            trigger.triggers.Add(onPointerDown);
+            var pointerDownEntry = new EventTrigger.Entry();
+            pointerDownEntry.eventID = EventTriggerType.PointerDown;
+            pointerDownEntry.callback.AddListener(onPointerDown);
+            trigger.triggers.Add(pointerDownEntry);
 
-            var onclick = new EventTrigger.Entry();
-            onclick.eventID = EventTriggerType.PointerClick;
-            onclick.callback.AddListener(onPointerClicked);
-            trigger.triggers.Add(onclick);
+            var clickEntry = new EventTrigger.Entry();
+            clickEntry.eventID = EventTriggerType.PointerClick;
+            clickEntry.callback.AddListener(onPointerClicked);
+            trigger.triggers.Add(clickEntry);
         }
     }
     void OnEnable()
@@ -115,7 +115,7 @@ public class ButtonLurchController : MonoBehaviour
 
                 if (point.x > mi.x && point.x < ma.x && point.y > mi.y && point.y < ma.y)
                 {
-                    onPointerEnter();
+                    onPointerDown();
 
                     handon = true;
                 }
@@ -149,7 +149,7 @@ public class ButtonLurchController : MonoBehaviour
 
         onClicked.Invoke();
     }
-    void onPointerEnter(BaseEventData data = null)
+    void onPointerDown(BaseEventData data = null)
     {
         // A disabled component ignores presses even though its EventTrigger entries stay
         // registered.

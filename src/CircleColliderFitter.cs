@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class CircleColliderFitter : MonoBehaviour
 {
-    CircleCollider2D boxCollider;
+    CircleCollider2D circleCollider;
     RectTransform rectTransform;
     void Awake()
     {
-        boxCollider = GetComponent<CircleCollider2D>();
-        if (boxCollider == null)
-            boxCollider = gameObject.AddComponent<CircleCollider2D>();
+        circleCollider = GetComponent<CircleCollider2D>();
+        if (circleCollider == null)
+            circleCollider = gameObject.AddComponent<CircleCollider2D>();
         rectTransform = GetComponent<RectTransform>();
 
         updateSize();
@@ -21,10 +21,10 @@ public class CircleColliderFitter : MonoBehaviour
 
     void updateSize()
     {
-        if (boxCollider == null || rectTransform == null)
+        if (circleCollider == null || rectTransform == null)
             return;
-        boxCollider.offset = rectTransform.rect.center;
-        boxCollider.radius = Mathf.Min(rectTransform.rect.width, rectTransform.rect.height)/2f;
+        circleCollider.offset = rectTransform.rect.center;
+        circleCollider.radius = Mathf.Min(rectTransform.rect.width, rectTransform.rect.height)/2f;
       
     }
 }

@@ -13,10 +13,10 @@ public class CoinTakeController : MonoBehaviour {
         iTween.ScaleTo(gameObject, iTween.Hash("x", 1, "y", 1, "z", 1, "easeType", "linear", "time", 0.1f));
         var ui = FindObjectOfType<CoinViewController>();
         float showdelay = 0.7f;
-        float speed = 0.7f;
-        iTween.MoveTo(gameObject, iTween.Hash("position", ui.transform.GetComponentInChildren<Image>().transform.position, "easeType", "linear", "time", speed, "delay", showdelay));
-        ui.updateUI(showdelay + speed, 0.6f);
-        Destroy(gameObject, showdelay + speed);
+        float moveTime = 0.7f;
+        iTween.MoveTo(gameObject, iTween.Hash("position", ui.transform.GetComponentInChildren<Image>().transform.position, "easeType", "linear", "time", moveTime, "delay", showdelay));
+        ui.updateUI(showdelay + moveTime, 0.6f);
+        Destroy(gameObject, showdelay + moveTime);
         ui.updateUI(0, 0.6f);
         Destroy(gameObject, 0);
     }
