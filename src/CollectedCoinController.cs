@@ -15,8 +15,7 @@ public class CollectedCoinController : MonoBehaviour
 
     public void collectedCoinAnimation(Transform coinsTransform, Transform moveFrom, Transform moveTo, float childScale, float childDuration, float parentDuration, bool destroyOnComplete = false)
     {
-        TweenAction tween = null;
-        tween = TweenAction.addTweenAction(coinsTransform.gameObject, (float value) =>
+        TweenAction tween = TweenAction.addTweenAction(coinsTransform.gameObject, (float value) =>
         {
             // Endpoint positions are read on every update, so the flight follows them if they
             // move.

@@ -40,12 +40,7 @@ public class CountupController : MonoBehaviour {
     public static string secondsToString(float time) {
         System.TimeSpan span = System.TimeSpan.FromSeconds(time);
 
-        string returnString = string.Empty;
-
-        returnString =
-              string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
-
-        return returnString;
+        return string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
     }
 
     public void resetTime(float latency = 0) {

@@ -65,7 +65,6 @@ public class CowboySkillController : MonoBehaviour
 						break;
 					}
 				}
-				var name = hit.collider.transform.name.ToLower();
 				if (hit.collider.GetComponentInParent<BoomController>() != null)
 				{
 					hit.collider.GetComponentInParent<BoomController>().OnBoomCollision(null, null);

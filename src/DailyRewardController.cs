@@ -54,8 +54,7 @@ public class DailyRewardController : MonoBehaviour
 
     public static DailyRewardController ShowDailyReward()
     {
-        DailyRewardController controller = InstantiatePopup<DailyRewardController>("Daily Reward");
-        return controller;
+        return InstantiatePopup<DailyRewardController>("Daily Reward");
     }
 
     /// <summary>
@@ -68,8 +67,7 @@ public class DailyRewardController : MonoBehaviour
             .OrderBy(canvas => canvas.sortingOrder)
             .LastOrDefault();
 
-        T PopupContent = Instantiate(Resources.Load<T>(resourceName), canvas.transform, false);
-        return PopupContent;
+        return Instantiate(Resources.Load<T>(resourceName), canvas.transform, false);
     }
 
     /// <summary>
@@ -78,7 +76,6 @@ public class DailyRewardController : MonoBehaviour
     /// </summary>
     private void UpdateUI(int dayID)
     {
-        bool TodayRewarded = DailyRewardPref.isTodayRewarded();
         for (int i = 0; i < items.Length; i++)
         {
             if (i < dayID)

@@ -245,11 +245,9 @@ public class DragConsoleController : MonoBehaviour
     {
         inDrag = true;
 
-        Vector2 p = (position);
-        
         showContent(true);
 
-        startPosition = p;
+        startPosition = position;
     }
     
     private Vector2 mousePosition()
@@ -261,9 +259,7 @@ public class DragConsoleController : MonoBehaviour
     {
         if (!inDrag) return;
 
-        Vector2 p = (position);
-        
-        setLine(startPosition, p);
+        setLine(startPosition, position);
     }
 
     private void stopDrag(Vector2 position)
@@ -272,13 +268,11 @@ public class DragConsoleController : MonoBehaviour
 
         inDrag = false;
         
-        Vector2 p = (position);
-
         showContent(false);
         
-        Vector3 shotVector = startPosition - p;
+        Vector3 shotVector = startPosition - position;
         if(showGuide){
-            shotVector = Vector3.ClampMagnitude((Vector3)shotVector, maximumDragDistance);
+            shotVector = Vector3.ClampMagnitude(shotVector, maximumDragDistance);
             shotVector = dragVectorToGuideVector(shotVector);
         }
         Vector2 value = getValue(shotVector);
@@ -333,7 +327,7 @@ public class DragConsoleController : MonoBehaviour
         Vector3 shotVector = start - stop;
 
         if (showGuide){
-            shotVector = Vector3.ClampMagnitude((Vector3)shotVector, maximumDragDistance);
+            shotVector = Vector3.ClampMagnitude(shotVector, maximumDragDistance);
             shotVector = dragVectorToGuideVector(shotVector);
         }
         

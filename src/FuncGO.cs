@@ -36,8 +36,7 @@ public static class FuncGO
     public static T InstantiatePopup<T>(string resourceName) where T : UnityEngine.Object
     {
         Canvas canvas = UnityEngine.Object.FindObjectsOfType<Canvas>().OrderBy((Canvas c) => { return c.sortingOrder; }).LastOrDefault();
-        T instanceButton = UnityEngine.Object.Instantiate<T>(Resources.Load<T>(resourceName), canvas.transform, false);
-        return instanceButton;
+        return UnityEngine.Object.Instantiate<T>(Resources.Load<T>(resourceName), canvas.transform, false);
     }
 
     public static Transform[] getParents(Transform transform, Type clampType = null)

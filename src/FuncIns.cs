@@ -23,8 +23,7 @@ public static class FuncIns
     }
     public static RectTransform Instantiate(RectTransform original, Transform parent)
     {
-        var newT = Instantiate(original.transform, parent).GetComponent<RectTransform>();
-        return newT;
+        return Instantiate(original.transform, parent).GetComponent<RectTransform>();
     }
 
     private static void updateSameSize(Transform original,Transform newTransform)

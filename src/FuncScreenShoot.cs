@@ -10,8 +10,6 @@ public static class FuncScreenShoot
     public static IEnumerator getScreenShoot(Texture2D tex, Rect screenRect , System.Action<Texture2D> onFinish)
     {
         yield return new WaitForEndOfFrame();
-        int width = Screen.width;
-        int height = Screen.height;
         if(tex == null)
         {
             tex = new Texture2D((int)screenRect.width, (int)screenRect.height, TextureFormat.RGB24, false);
