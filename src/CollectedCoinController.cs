@@ -29,11 +29,11 @@ public class CollectedCoinController : MonoBehaviour
             // Declared inside the loop, so each lambda captures its own child and start position.
             var currentLocalPosition = child.localPosition;
 
-            var tween2 = TweenAction.addTweenAction(child.gameObject, (float value) =>
+            var childTween = TweenAction.addTweenAction(child.gameObject, (float value) =>
             {
                 child.localPosition = Vector3.Lerp(currentLocalPosition, new Vector3(0, 0, 0), value);
             }, new Vector2(0, 1), childDuration, null);
-            tween2.ignoreTimeScale(true);
+            childTween.ignoreTimeScale(true);
         }
 
         gameObject.SetActive(true);

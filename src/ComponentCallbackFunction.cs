@@ -11,8 +11,8 @@ public static class ComponentCallbackFunction
         string[] acceptTags = callbackComponent.acceptTags;
         Transform[] transforms = callbackComponent.affectToParent ? SybeViaFunc.getParents(coll.transform) : new Transform[] { coll.transform };
         string[] tags = getTags(transforms);
-        bool m_ignore = (ignoreTransforms != null && ignoreTransforms.Length > 0) || (ignoreTags != null && ignoreTags.Length > 0);
-        if (m_ignore)
+        bool hasIgnoreRules = (ignoreTransforms != null && ignoreTransforms.Length > 0) || (ignoreTags != null && ignoreTags.Length > 0);
+        if (hasIgnoreRules)
         {
             if (ignoreTransforms != null && ignoreTransforms.Length > 0 && isCollide(ignoreTransforms, transforms))
                 return false;
@@ -22,14 +22,14 @@ public static class ComponentCallbackFunction
         }
         else
         {
-            bool m_acceptT = acceptTransforms != null && acceptTransforms.Length > 0;
-            bool m_acceptH = acceptTags != null && acceptTags.Length > 0;
-            if (m_acceptT && isCollide(acceptTransforms, transforms))
+            bool hasAcceptTransforms = acceptTransforms != null && acceptTransforms.Length > 0;
+            bool hasAcceptTags = acceptTags != null && acceptTags.Length > 0;
+            if (hasAcceptTransforms && isCollide(acceptTransforms, transforms))
                 return true;
-            if (m_acceptH && isExist(tags, acceptTags))
+            if (hasAcceptTags && isExist(tags, acceptTags))
                 return true;
 
-            if (!m_acceptT && !m_acceptH)
+            if (!hasAcceptTransforms && !hasAcceptTags)
                 return true;
             return false;
         }
@@ -85,9 +85,9 @@ public static class ComponentCallbackFunction
         return false;
     }
 
-    public static bool isExist(string[] tags1, string[] list)
+    public static bool isExist(string[] tags, string[] list)
     {
-        foreach (var t in tags1)
+        foreach (var t in tags)
         {
             if (isExist(t, list))
                 return true;

@@ -85,7 +85,7 @@ public class DiamondController : MonoBehaviour
         StopAllCoroutines();
         // Destroy takes effect at the end of the frame, so the resting position is read one frame
         // later, after the removed tweens are gone.
-        StartCoroutine(NormalCoroutine(delegate
+        StartCoroutine(NextFrameCoroutine(delegate
         {
             var standardLocalPosition = transform.localPosition;
             var tween = TweenAction.addTweenAction(gameObject, (float value) =>
@@ -102,7 +102,7 @@ public class DiamondController : MonoBehaviour
         }));
     }
 
-    IEnumerator NormalCoroutine(System.Action action)
+    IEnumerator NextFrameCoroutine(System.Action action)
     {
         yield return null;
         action();
@@ -110,19 +110,19 @@ public class DiamondController : MonoBehaviour
 
     public static void UpdateUIAll(float delay = 0, float duration = 0.6f)
     {
-        var coins = FindObjectsOfType<DiamondController>();
-        foreach (var coin in coins)
+        var diamonds = FindObjectsOfType<DiamondController>();
+        foreach (var diamond in diamonds)
         {
-            coin.updateUI(delay, duration);
+            diamond.updateUI(delay, duration);
         }
     }
 
     public static void NotEnoughDiamondAll()
     {
-        var coins = FindObjectsOfType<DiamondController>();
-        foreach (var coin in coins)
+        var diamonds = FindObjectsOfType<DiamondController>();
+        foreach (var diamond in diamonds)
         {
-            coin.NotEnoughDiamond();
+            diamond.NotEnoughDiamond();
         }
     }
 }

@@ -8,11 +8,11 @@ public static class FirstPlayPref
 
     public static bool isTodayRewarded()
     {
-        string todayten = DateTime.Now.ToString("dd/MM/yyyy");
+        string today = DateTime.Now.ToString("dd/MM/yyyy");
 
-        string data = PlayerPrefs.GetString(FirstPlayKey, string.Empty);
+        string rewardedDate = PlayerPrefs.GetString(FirstPlayKey, string.Empty);
 
-        if(!todayten.Equals(data))
+        if(!today.Equals(rewardedDate))
         {
             return false;
         }

@@ -15,15 +15,15 @@ public static class FuncGO
     
     public static T CopyComponent<T>(this T original, T destination) where T : Component
     {
-        var type1 = original.GetType();
+        var type = original.GetType();
 
-        var fields = type1.GetFields();
+        var fields = type.GetFields();
         foreach (var field in fields)
         {
             field.SetValue(destination, field.GetValue(original));
         }
 
-        foreach (var propertyInfo in type1.GetProperties())
+        foreach (var propertyInfo in type.GetProperties())
         {
             if (propertyInfo.CanWrite && propertyInfo.CanRead)
             {

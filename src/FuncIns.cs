@@ -28,14 +28,14 @@ public static class FuncIns
 
     private static void updateSameSize(Transform original,Transform newTransform)
     {
-        var o1 = original.GetComponent<RectTransform>();
-        var o2 = newTransform.GetComponent<RectTransform>();
-        if (o1 != null)
+        var originalRect = original.GetComponent<RectTransform>();
+        var newRect = newTransform.GetComponent<RectTransform>();
+        if (originalRect != null)
         {
-            o2.offsetMax = o1.offsetMax;
-            o2.offsetMin = o1.offsetMin;
-            o2.anchorMin = o1.anchorMin;
-            o2.anchorMax = o1.anchorMax;
+            newRect.offsetMax = originalRect.offsetMax;
+            newRect.offsetMin = originalRect.offsetMin;
+            newRect.anchorMin = originalRect.anchorMin;
+            newRect.anchorMax = originalRect.anchorMax;
         }
         newTransform.localPosition = original.localPosition;
         newTransform.localRotation = original.localRotation;

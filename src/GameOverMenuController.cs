@@ -27,8 +27,8 @@ public class GameOverMenuController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        SalePopupShowDelay rtemp = gameObject.AddComponent<SalePopupShowDelay>();
-        rtemp.delay = 0;
+        SalePopupShowDelay salePopupDelay = gameObject.AddComponent<SalePopupShowDelay>();
+        salePopupDelay.delay = 0;
 
         GlobalFunction.TimelyShowInterstitialAdsForce();
     }

@@ -51,12 +51,12 @@ public class GamePlayGuideController : MonoBehaviour {
         if (!GuidePref.isBoomGuided.getValue())
         {
             hasGuided = true;
-            bool stopAim = false;
+            bool guideDone = false;
             startBoomGuide(() =>
             {
-                stopAim = true;
+                guideDone = true;
             });
-            while (!stopAim)
+            while (!guideDone)
             {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -66,12 +66,12 @@ public class GamePlayGuideController : MonoBehaviour {
         // super damage item guide
         if (!GuidePref.isItemGuided.getValue()) {
             hasGuided = true;
-            bool stopAim = false;
+            bool guideDone = false;
             itemPanelButton.showPanel();
             startSuperDamageGuide(() => {
-                stopAim = true;
+                guideDone = true;
             });
-            while (!stopAim) {
+            while (!guideDone) {
                 yield return new WaitForSeconds(0.1f);
             }
             yield return new WaitForSeconds(0);
