@@ -26,7 +26,6 @@ public class GiftCodePopupController : MonoBehaviour {
     }
 
     public static GiftCodePopupController ShowPopup() {
-        GiftCodePopupController prefab = SybeViaFunc.InstantiatePopupAdsSize<GiftCodePopupController>("Gift Code");
-        return prefab;
+        return SybeViaFunc.InstantiatePopupAdsSize<GiftCodePopupController>("Gift Code");
     }
 }

@@ -39,7 +39,7 @@ public static class GlobalFunction
 
     public static float GetBannerAdsPixelHeight()
     {
-        float screenHeight = ((float)Screen.height) / Screen.dpi * 160f;
+        float screenHeight = Screen.height / Screen.dpi * 160f;
         float bannerDpHeight;
         if (screenHeight <= 400)
         {

@@ -39,7 +39,7 @@ public class LevelPlayingGameWinController : MonoBehaviour {
 		int killed = LevelPlayingSceneController.i.Score.KilledStickman;
         int killStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
 		int headShot = LevelPlayingSceneController.i.Score.HeadShot;
-		int hitrate = Mathf.RoundToInt ((float)LevelPlayingSceneController.i.Score.HitArrow / (float)LevelPlayingSceneController.i.Score.ShotArrow * 100);
+		int hitrate = Mathf.RoundToInt ((float)LevelPlayingSceneController.i.Score.HitArrow / LevelPlayingSceneController.i.Score.ShotArrow * 100);
 		int reward = Score * 2;
 		int medalBonus = 0;
 
@@ -49,7 +49,7 @@ public class LevelPlayingGameWinController : MonoBehaviour {
 
         KillText.text = killed.ToString();
         KillStreakText.text = killStreak.ToString();
-        HeadshotText.text = headShot.ToString() + " (" + Mathf.RoundToInt((float)headShot / (float)killed * 100) + "%)";
+        HeadshotText.text = headShot.ToString() + " (" + Mathf.RoundToInt((float)headShot / killed * 100) + "%)";
 		HitRateText.text = hitrate + "%";
 
 		if (Score > BestScore) {
@@ -72,13 +72,13 @@ public class LevelPlayingGameWinController : MonoBehaviour {
 
 			UserLevelList.Level OldLevel = UserLevelList.GetLevel ();
 			int OldLevelEXP = OldLevel.GetLevelEXP ();
-			float OldProgress = (float)OldLevelEXP / (float)OldLevel.ToNextEXP;
+			float OldProgress = (float)OldLevelEXP / OldLevel.ToNextEXP;
 
 			UserLevelList.EXP.value += rewardXP;
 
 			UserLevelList.Level NewLevel = UserLevelList.GetLevel ();
 			int NewLevelEXP = NewLevel.GetLevelEXP ();
-			float NewProgress = (float)NewLevelEXP / (float)NewLevel.ToNextEXP;
+			float NewProgress = (float)NewLevelEXP / NewLevel.ToNextEXP;
 
 			LevelUp.Animate (OldProgress, NewProgress, OldLevel.Index + 1, NewLevel.Index + 1);
 		}

@@ -359,7 +359,7 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
                     // Example: if index 1 is 20, index 2 is drawn from max(35, 30) to 59, which is
                     // 35 to 59, and index 3 from 60 to 89. That gives roughly one threshold every
                     // 30 points.
-                    _rewardScorePoints[i] = UnityEngine.Random.Range(Mathf.Max(_rewardScorePoints[1] + 15, (int)(i - 1) * 30), (int)i * 30);
+                    _rewardScorePoints[i] = UnityEngine.Random.Range(Mathf.Max(_rewardScorePoints[1] + 15, (i - 1) * 30), i * 30);
                 }
             }
 
@@ -377,7 +377,7 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
     /// </summary>
     private void moveStickarcher(StickmanUpdater player)
     {
-        var movingObj = (MovableObject)player.gameObject.AddComponent<MovableObject>();
+        var movingObj = player.gameObject.AddComponent<MovableObject>();
         movingObj.speed = 120F;
         movingObj.loopType = iTween.LoopType.pingPong;
 
@@ -434,9 +434,9 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
         if (parent == null)
             return;
 
-        AutomaticSpawnController center = (Instantiate(mainAutomatic, parent, false));
+        AutomaticSpawnController center = Instantiate(mainAutomatic, parent, false);
         center.transform.SetParent(parent);
-        AutomaticSpawnController side = (Instantiate(center.transform, center.transform.parent, false).GetComponent<AutomaticSpawnController>());
+        AutomaticSpawnController side = Instantiate(center.transform, center.transform.parent, false).GetComponent<AutomaticSpawnController>();
 
         RectTransform centerSpawner = parent.GetChild(0).GetComponent<RectTransform>();
         RectTransform sideSpawner = parent.GetChild(1).GetComponent<RectTransform>();

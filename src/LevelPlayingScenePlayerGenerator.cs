@@ -114,7 +114,7 @@ public class LevelPlayingScenePlayerGenerator : MonoBehaviour
     /// </summary>
     private void moveStickarcher(StickmanUpdater player)
     {
-        var movingObj = (MovableObject)player.gameObject.AddComponent<MovableObject>();
+        var movingObj = player.gameObject.AddComponent<MovableObject>();
         movingObj.speed = 120F;
         movingObj.loopType = iTween.LoopType.pingPong;
 

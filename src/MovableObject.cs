@@ -13,7 +13,6 @@ public class MovableObject : MonoBehaviour
         childs = new Transform[points.childCount];
         for(int i = 0; i < points.childCount; i++)
             childs[i] = points.GetChild(i);
-        float time = (transform.position - childs[0].position).magnitude/speed;
 
         iTween.MoveTo(gameObject,
                         iTween.Hash(
