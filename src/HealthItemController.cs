@@ -30,9 +30,9 @@ public class HealthItemController : ItemInterface
         }
     }
 
-    public new bool setOwner(GameObject boss)
+    public new bool setOwner(GameObject newOwner)
     {
-        var result = base.setOwner(boss);
+        var result = base.setOwner(newOwner);
         if (result)
         {
             Destroy(gameObject);

@@ -40,8 +40,8 @@ public class IronmanSkillController : MonoBehaviour
 
 			StickmanArcherCharacter LazerAppliedArcher = null; // Check to first Target 
 			// Declared before it is assigned so that the step lambda can destroy its own tween.
-			TweenAction TweenAction = null;
-			TweenAction = global::TweenAction.addTweenAction(Lazer.gameObject, (float value) =>
+			TweenAction tween = null;
+			tween = TweenAction.addTweenAction(Lazer.gameObject, (float value) =>
 			{
 				var Position = transform.position;
 				var Destination = Rival.transform.TransformPoint(Rival.rectTransform.rect.center);
@@ -61,7 +61,7 @@ public class IronmanSkillController : MonoBehaviour
 							if (LazerAppliedArcher != null && LazerAppliedArcher != HitArcher)
 							{
 								Destroy(Lazer.gameObject);
-								Destroy(TweenAction);
+								Destroy(tween);
 								continue;
 							}
 							else
@@ -75,7 +75,6 @@ public class IronmanSkillController : MonoBehaviour
 								break;
 							}
 						}
-						var name = hit.collider.transform.name.ToLower();
 						if (hit.collider.GetComponentInParent<BoomController>() != null)
 						{
 							hit.collider.GetComponentInParent<BoomController>().OnBoomCollision(null, null);
@@ -91,9 +90,9 @@ public class IronmanSkillController : MonoBehaviour
 				Lazer.LazerEnd.position = Destination;
 			}, new Vector2(0, 1), 0.23F);
 			// Running step 0 at once places the beam and applies any hit in the same frame.
-			TweenAction.action(0);
+			tween.action(0);
 
-			TweenAction.onFinish = () =>
+			tween.onFinish = () =>
 			{
 				Destroy(Lazer.gameObject);
 			};

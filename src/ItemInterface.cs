@@ -4,12 +4,12 @@ public class ItemInterface : MonoBehaviour
 {
     public GameObject owner;
 
-    public virtual bool setOwner(GameObject gameObject)
+    public virtual bool setOwner(GameObject newOwner)
     {
         if (owner != null)
             return false;
 
-        owner = gameObject;
+        owner = newOwner;
 
         return true;
     }

@@ -50,7 +50,7 @@ public class ItemPanelPowerButtonController : MonoBehaviour
 
 	public void ButtonTouched()
 	{
-		bool LastTimeStatePower = IconPower.gameObject.activeInHierarchy;
+		bool wasPowerIconShown = IconPower.gameObject.activeInHierarchy;
 		if (PowerButtonPref.IsPower())
 		{
 			PowerButtonPref.SetPower(false);
@@ -62,7 +62,7 @@ public class ItemPanelPowerButtonController : MonoBehaviour
 		PlayerPowerController.UpdateStateAll();
 		LevelPlayingPowerButton.UpdateStateAll();
 
-		if(!LastTimeStatePower && !IconPower.gameObject.activeInHierarchy)
+		if(!wasPowerIconShown && !IconPower.gameObject.activeInHierarchy)
 		{
 			//Notice no coin
 			ItemPanel.notEnoughCoin();

@@ -79,8 +79,8 @@ public class ItemShopController : MonoBehaviour
 
     void updateCoinUI()
     {
-        ItemPanelController[] list1 = FindObjectsOfType<ItemPanelController>();
-        foreach (ItemPanelController controller in list1)
+        ItemPanelController[] panels = FindObjectsOfType<ItemPanelController>();
+        foreach (ItemPanelController controller in panels)
         {
             controller.updateUI();
         }

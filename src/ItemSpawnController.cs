@@ -72,20 +72,20 @@ public class ItemSpawnController : MonoBehaviour
         Vector2 min = parentRectTransform.TransformPoint(parentRectTransform.rect.min);
         Vector2 max = parentRectTransform.TransformPoint(parentRectTransform.rect.max);
         
-        Vector2 min2 = itemRectTransform.TransformPoint(itemRectTransform.rect.min);
-        Vector2 max2 = itemRectTransform.TransformPoint(itemRectTransform.rect.max);
+        Vector2 itemMin = itemRectTransform.TransformPoint(itemRectTransform.rect.min);
+        Vector2 itemMax = itemRectTransform.TransformPoint(itemRectTransform.rect.max);
 
         var point = itemRectTransform.TransformPoint(new Vector2(0, 0));
 
-        var x = Random.Range(min.x + (point.x - min2.x), max.x + (point.x - max2.x));
+        var x = Random.Range(min.x + (point.x - itemMin.x), max.x + (point.x - itemMax.x));
 
-        var y = max.y + (point.y - min2.y);
+        var y = max.y + (point.y - itemMin.y);
 
-        var gameObject = Instantiate(item, transform, false);
-        gameObject.position = new Vector2(x, y);
-        gameObject.rotation = Quaternion.identity;
+        var spawned = Instantiate(item, transform, false);
+        spawned.position = new Vector2(x, y);
+        spawned.rotation = Quaternion.identity;
         
-        return gameObject;
+        return spawned;
     }
 
     private bool playing = true;

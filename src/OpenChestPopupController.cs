@@ -35,9 +35,9 @@ public class OpenChestPopupController : MonoBehaviour
     
     private void Awake()
     {
-        foreach (Transform transform in rewardedTransforms)
+        foreach (Transform rewarded in rewardedTransforms)
         {
-            transform.gameObject.SetActive(false);
+            rewarded.gameObject.SetActive(false);
         }
     }
     
