@@ -36,7 +36,7 @@ public class ShopCharacterAnimationImageController : MonoBehaviour
         yield return new WaitForSecondsRealtime(delay);
 
         TrackEntry SkillTrack = SkeletonGraphic.AnimationState.SetAnimation(0, SkillKey, false);
-        yield return new WaitForSecondsRealtime(SkillTime <= 0 ? SkeletonGraphic.Skeleton.data.FindAnimation(SkillKey).duration : SkillTime);
+        yield return new WaitForSecondsRealtime(SkillTime <= 0 ? SkeletonGraphic.Skeleton.Data.FindAnimation(SkillKey).Duration : SkillTime);
 
         TrackEntry IdleTrack = SkeletonGraphic.AnimationState.SetAnimation(0, IdleKey, true);
 

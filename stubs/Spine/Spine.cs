@@ -10,12 +10,12 @@ namespace Spine
     public class Animation
     {
         public string name;
-        public float duration;
+        public float Duration;
 
         public Animation(string name, float duration)
         {
             this.name = name;
-            this.duration = duration;
+            this.Duration = duration;
         }
     }
 
@@ -28,9 +28,9 @@ namespace Spine
 
     public class Skeleton
     {
-        public SkeletonData data;
+        public SkeletonData Data;
 
-        public Skeleton(SkeletonData data) { this.data = data ?? throw new ArgumentNullException(nameof(data)); }
+        public Skeleton(SkeletonData data) { this.Data = data ?? throw new ArgumentNullException(nameof(data)); }
     }
 
     public class Event { }
@@ -74,7 +74,7 @@ namespace Spine
             foreach (TrackEntry entry in tracks.ToArray())
             {
                 if (entry == null) continue;
-                float before = entry.TrackTime, duration = entry.Animation.duration;
+                float before = entry.TrackTime, duration = entry.Animation.Duration;
                 entry.TrackTime += delta;
                 bool complete = entry.Loop
                     ? duration <= 0 || Math.Floor(entry.TrackTime / duration) > Math.Floor(before / duration)

@@ -37,7 +37,7 @@ namespace Spine.Unity
             get
             {
                 if (state != null || Skeleton == null) return state;
-                state = new AnimationState(Skeleton.data);
+                state = new AnimationState(Skeleton.Data);
                 if (!string.IsNullOrEmpty(AnimationName)) state.SetAnimation(0, AnimationName, loop);
                 return state;
             }
@@ -53,6 +53,6 @@ namespace Spine.Unity
         AnimationState state;
 
         public Skeleton Skeleton => skeleton ??= skeletonDataAsset ? new Skeleton(skeletonDataAsset.GetSkeletonData(false)) : null;
-        public AnimationState AnimationState => state ??= Skeleton != null ? new AnimationState(Skeleton.data) : null;
+        public AnimationState AnimationState => state ??= Skeleton != null ? new AnimationState(Skeleton.Data) : null;
     }
 }
