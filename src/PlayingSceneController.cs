@@ -445,14 +445,14 @@ public class PlayingSceneController : MonoBehaviour {
 	private AutomaticSpawnController cloneSpawner(AutomaticSpawnController spawner)
 	{
 		GameObject GO = new GameObject();
-		GO.gameObject.SetActive(false);
+		GO.SetActive(false);
 		GO.name = spawner.name;
 		GO.AddComponent<RectTransform>();
 		Transform center = Instantiate(spawner.transform.GetChild(0), GO.transform, false);
 		Transform side = Instantiate(spawner.transform.GetChild(1), GO.transform, false);
 		center.name = spawner.transform.GetChild(0).name;
 		side.name = spawner.transform.GetChild(1).name;
-		return SybeViaFunc.CopyComponent(spawner, GO.gameObject);
+		return SybeViaFunc.CopyComponent(spawner, GO);
 	}
 
     private static void updateSameSize(Transform original, Transform newTransform) {

@@ -47,7 +47,7 @@ public class RateMeController : MonoBehaviour {
 
         if (getRateMeCount() >= rateMeClamp) {
             addRateMeCount(-getRateMeCount());
-            RateMeController newObj = Instantiate(Resources.Load<RateMeController>("Rate Me"), SybeViaFunc.uppderCanvas().transform, false);
+            Instantiate(Resources.Load<RateMeController>("Rate Me"), SybeViaFunc.uppderCanvas().transform, false);
             return true;
         } else {
             addRateMeCount(1);

@@ -77,7 +77,7 @@ public class RectTransformCloneSize : MonoBehaviour {
             {
                 // Starts from the current position so that only the axes that were actually
                 // resized are replaced.
-                Vector3 pos = new Vector3(rectTransform.position.x, rectTransform.position.y, rectTransform.position.z);
+                Vector3 pos = rectTransform.position;
                 if (FitWidth && updateWidth)
                 {
                     pos.x = _rectTransform.position.x;

@@ -31,7 +31,6 @@ public class RemoveAdsPopupController : MonoBehaviour {
     }
 
     public static RemoveAdsPopupController ShowPopup() {
-        RemoveAdsPopupController prefab = SybeViaFunc.InstantiatePopupAdsSize<RemoveAdsPopupController>("Remove Ads Popup");
-        return prefab;
+        return SybeViaFunc.InstantiatePopupAdsSize<RemoveAdsPopupController>("Remove Ads Popup");
     }
 }

@@ -46,11 +46,9 @@ public class SaveMeMenuController2 : MonoBehaviour
 
         // Every CountdownController already on the label is removed and a new one added, so each
         // showing starts a clean countdown with only closeMenu hooked.
-        var tmps = text.GetComponents<CountdownController>();
-
-        foreach (var tmp in tmps)
+        foreach (var oldCountdown in text.GetComponents<CountdownController>())
         {
-            Destroy(tmp);
+            Destroy(oldCountdown);
         }
         counter = text.gameObject.AddComponent<CountdownController>();
         counter.duration = 10;

@@ -35,10 +35,10 @@ public class ShopCharacterAnimationImageController : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(delay);
 
-        TrackEntry SkillTrack = SkeletonGraphic.AnimationState.SetAnimation(0, SkillKey, false);
+        SkeletonGraphic.AnimationState.SetAnimation(0, SkillKey, false);
         yield return new WaitForSecondsRealtime(SkillTime <= 0 ? SkeletonGraphic.Skeleton.Data.FindAnimation(SkillKey).Duration : SkillTime);
 
-        TrackEntry IdleTrack = SkeletonGraphic.AnimationState.SetAnimation(0, IdleKey, true);
+        SkeletonGraphic.AnimationState.SetAnimation(0, IdleKey, true);
 
         StartCoroutine(PlaySkill(Random.Range(SkillDelayTime.x, SkillDelayTime.y)));
     }
