@@ -6,7 +6,7 @@ public class PlayButtonGuideController : MonoBehaviour {
     public RectTransformTouch playTouchGuideButton;
     public Transform playTouchGuideView;
 
-    private UnityAction itemTouched = () => { };
+    private UnityAction playButtonTouched = () => { };
 
     private ItemSpawnController[] itemSpawns;
 
@@ -17,16 +17,16 @@ public class PlayButtonGuideController : MonoBehaviour {
 	}
 	
 	void OnEnable() {
-        itemTouched = () => {
+        playButtonTouched = () => {
             onGuideCompleted.Invoke();
-            playTouchGuideButton.onTouchDown.RemoveListener(itemTouched);
+            playTouchGuideButton.onTouchDown.RemoveListener(playButtonTouched);
         };
-        playTouchGuideButton.onTouchDown.AddListener(itemTouched);
+        playTouchGuideButton.onTouchDown.AddListener(playButtonTouched);
         playTouchGuideView.gameObject.SetActive(true);
     }
 
 
     void OnDisable() {
-        playTouchGuideButton.onTouchDown.RemoveListener(itemTouched);
+        playTouchGuideButton.onTouchDown.RemoveListener(playButtonTouched);
     }
 }

@@ -126,9 +126,9 @@ public class PlayingSceneController : MonoBehaviour {
 			{
 				TwoStickanGeneratePeriod = Mathf.Lerp(mainAutomatic.TwoStickmanPeriodRange.x, mainAutomatic.TwoStickmanPeriodRange.y, mainAutomatic.TwoStickanPeriodCurve.Evaluate(Random.Range(0f, 1f)));
 				mainAutomatic.Spawn(false);
-				bool isWhom = Random.Range(0, 2) == 1;
-				AutomaticSpawnController MainStickman = isWhom ? AutomaticStickmanCenter : AutomaticStickmanSide;
-				AutomaticSpawnController SubStickman = !isWhom ? AutomaticStickmanCenter : AutomaticStickmanSide;
+				bool centerIsMain = Random.Range(0, 2) == 1;
+				AutomaticSpawnController MainStickman = centerIsMain ? AutomaticStickmanCenter : AutomaticStickmanSide;
+				AutomaticSpawnController SubStickman = !centerIsMain ? AutomaticStickmanCenter : AutomaticStickmanSide;
 				SubStickman.Spawn(true);
 				StartCoroutine(SybeViaFunc.delayCoroutine(() => {
 					MainStickman.Spawn(true);
@@ -430,14 +430,14 @@ public class PlayingSceneController : MonoBehaviour {
         AutomaticSpawnController spawnerCenter = Instantiate(mainAutomatic, stickanTransform, false);
         spawnerCenter.transform.SetParent(stickanTransform);
         AutomaticSpawnController spawnerSide = Instantiate(spawnerCenter.transform, spawnerCenter.transform.parent, false).GetComponent<AutomaticSpawnController>();
-        RectTransform spawnerSide_center = stickanTransform.GetChild(0).GetComponent<RectTransform>();
-        RectTransform spawnerCenter_side = stickanTransform.GetChild(1).GetComponent<RectTransform>();
-        updateSameSize(spawnerCenter_side, spawnerCenter.transform);
-        updateSameSize(spawnerSide_center, spawnerSide.transform);
+        RectTransform sideArea = stickanTransform.GetChild(0).GetComponent<RectTransform>();
+        RectTransform centerArea = stickanTransform.GetChild(1).GetComponent<RectTransform>();
+        updateSameSize(centerArea, spawnerCenter.transform);
+        updateSameSize(sideArea, spawnerSide.transform);
         stickanTransform.name += "[Updated]";
 
-        Destroy(spawnerSide_center.gameObject);
-        Destroy(spawnerCenter_side.gameObject);
+        Destroy(sideArea.gameObject);
+        Destroy(centerArea.gameObject);
         AutomaticStickmanCenter = spawnerCenter;
         AutomaticStickmanSide = spawnerSide;
     }
@@ -456,13 +456,13 @@ public class PlayingSceneController : MonoBehaviour {
 	}
 
     private static void updateSameSize(Transform original, Transform newTransform) {
-        RectTransform originalTransform = original.GetComponent<RectTransform>();
+        RectTransform originalRectTransform = original.GetComponent<RectTransform>();
         RectTransform newRectTransform = newTransform.GetComponent<RectTransform>();
-        if (originalTransform != null) {
-            newRectTransform.offsetMax = originalTransform.offsetMax;
-            newRectTransform.offsetMin = originalTransform.offsetMin;
-            newRectTransform.anchorMin = originalTransform.anchorMin;
-            newRectTransform.anchorMax = originalTransform.anchorMax;
+        if (originalRectTransform != null) {
+            newRectTransform.offsetMax = originalRectTransform.offsetMax;
+            newRectTransform.offsetMin = originalRectTransform.offsetMin;
+            newRectTransform.anchorMin = originalRectTransform.anchorMin;
+            newRectTransform.anchorMax = originalRectTransform.anchorMax;
         }
         newTransform.position = original.position;
         newTransform.localRotation = original.localRotation;

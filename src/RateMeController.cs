@@ -17,7 +17,7 @@ public class RateMeController : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        Description.text = string.Format(GameLanguage.getText("RateMeDescription"), 500);
+        Description.text = string.Format(GameLanguage.getText("RateMeDescription"), coinForRate);
     }
 
     public void rate() {

@@ -32,20 +32,18 @@ public class RectTransformCloneSize : MonoBehaviour {
     public bool FitWidth = true;
     public bool FitHeight = true;
     void Awake() {
-        // Inside the lambda, the parameter shadows the _rectTransform field, so it always refers
-        // to the followed element, while rectTransform is this element.
-        follow.gameObject.AddComponent<RectTransformDimensionsCallback>().onDimensionChanged = delegate (RectTransform _rectTransform) {
+        follow.gameObject.AddComponent<RectTransformDimensionsCallback>().onDimensionChanged = delegate (RectTransform followed) {
             bool updateWidth = false;
             bool updateHeight = false;
             if (smaller)
             {
                 if (FitWidth)
                 {
-                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _rectTransform.rect.width);
+                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, followed.rect.width);
                 }
                 if (FitHeight)
                 {
-                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _rectTransform.rect.height);
+                    rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, followed.rect.height);
                 }
                 // Both flags are set even if a Fit option is off; the position step rechecks
                 // FitWidth and FitHeight, so a disabled axis still is not moved.
@@ -58,17 +56,17 @@ public class RectTransformCloneSize : MonoBehaviour {
                     // Example: this element is 200 wide and the followed one 300, so the width
                     // becomes 300 and x will move; if the followed one is 150, nothing changes and
                     // x stays put.
-                    if (rectTransform.rect.width < _rectTransform.rect.width)
+                    if (rectTransform.rect.width < followed.rect.width)
                     {
-                        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Mathf.Max(rectTransform.rect.width, _rectTransform.rect.width));
+                        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Mathf.Max(rectTransform.rect.width, followed.rect.width));
                         updateWidth = true;
                     }
                 }
                 if (FitHeight)
                 {
-                    if (rectTransform.rect.height < _rectTransform.rect.height)
+                    if (rectTransform.rect.height < followed.rect.height)
                     {
-                        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Mathf.Max(rectTransform.rect.height, _rectTransform.rect.height));
+                        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Mathf.Max(rectTransform.rect.height, followed.rect.height));
                         updateHeight = true;
                     }
                 }
@@ -80,11 +78,11 @@ public class RectTransformCloneSize : MonoBehaviour {
                 Vector3 pos = rectTransform.position;
                 if (FitWidth && updateWidth)
                 {
-                    pos.x = _rectTransform.position.x;
+                    pos.x = followed.position.x;
                 }
                 if (FitHeight && updateHeight)
                 {
-                    pos.y = _rectTransform.position.y;
+                    pos.y = followed.position.y;
                 }
                 rectTransform.position = pos;
             }

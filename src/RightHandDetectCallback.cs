@@ -13,9 +13,9 @@ public class RightHandDetectCallback : MonoBehaviour
 		Destroy (this);
 	}
 
-	public void Destroy(Object gameObject){ 
+	public void Destroy(Object obj){ 
 
-		Object.Destroy (gameObject);
+		Object.Destroy (obj);
 
 	}
 }
