@@ -32,9 +32,9 @@ public class ShopCoinVideoAdsItemController : MonoBehaviour
                  if (success)
                  {
 
-                     long time = System.DateTime.Now.Ticks / 10000;
+                     long time = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
                      LastVideoAdsTime.setValue(time);
-                     GamePref.addCoin((long)200);
+                     GamePref.addCoin(200);
                      CoinViewController.UpdateUIAll();
 
                      UpdateUI();
@@ -48,7 +48,7 @@ public class ShopCoinVideoAdsItemController : MonoBehaviour
 
         Destroy(countDownAction);
         long lastTime = LastVideoAdsTime.value;
-        long currentTime = System.DateTime.Now.Ticks / 10000;
+        long currentTime = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
         long deltaTime = currentTime - lastTime;
 
         if (deltaTime > VideoAdsWait * 1000)

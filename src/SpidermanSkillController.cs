@@ -62,7 +62,6 @@ public class SpidermanSkillController : MonoBehaviour
                         break;
                     }
                 }
-                var name = hit.collider.transform.name.ToLower();
                 if (hit.collider.GetComponentInParent<BoomController>() != null)
                 {
                     hit.collider.GetComponentInParent<BoomController>().OnBoomCollision(null, null);

@@ -19,9 +19,9 @@ public class StartSceneController : MonoBehaviour
 
         BackgroundAudioController.i.EnableSound(true);
 
-        var list = ShopArmorList.armors;
-        var list2 = ShopItemPackagesPref.packages;
-        var list3 = ShopCoinPref.coinsInformation;
+        _ = ShopArmorList.armors;
+        _ = ShopItemPackagesPref.packages;
+        _ = ShopCoinPref.coinsInformation;
     }
 
     void Start()

@@ -111,7 +111,6 @@ public static class StartScreenNotificationController
     {
         var queue = GetNotificationQueue();
         var Notifications = queue.Select((int index) => StartScreenNotificationController.Notifications[index]).ToArray();
-        int saveCount = count;
         for (int i = 1; i < Notifications.Length + (count < 0 ? 1 : 0); i++)
         {
             int index = (count+i) % Notifications.Length;

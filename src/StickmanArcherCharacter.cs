@@ -76,7 +76,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
         blood = Resources.Load("Blood", typeof(RectTransform)) as RectTransform;
         headShotPrefab = Resources.Load("HeadshotTip", typeof(Transform)) as Transform;
         healthUpAnimation = Resources.Load("HealthUpAnimation", typeof(Transform)) as Transform;
-        if (archer == null) Debug.LogError("You must add the element Archer in " + (this as MonoBehaviour).name + " object!");
+        if (archer == null) Debug.LogError("You must add the element Archer in " + name + " object!");
         archer.onArrowTriggerEnter.AddListener(OnArrowTriggerEnter);
         health.onDie.AddListener(() => { die(); });
         archer.gameObject.AddComponent<CharacterDamageReceiver>().onBeHit.AddListener(beHit);
@@ -278,7 +278,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
         RaycastHit2D[] hits = Physics2D.RaycastAll(CollisionPoint, CollisionVector);
         RaycastHit2D hit = hits.Where(h => h.collider.GetComponentInParent<StickmanArcherCharacter>() == this && h.collider.attachedRigidbody != null && !h.collider.isTrigger && h.collider.gameObject.layer != 9).FirstOrDefault();
         if (hit.collider != null) {
-            RectTransform b = Instantiate(blood, hit.collider.transform, false) as RectTransform;
+            RectTransform b = Instantiate(blood, hit.collider.transform, false);
             b.position = hit.point;
             b.rotation = Quaternion.identity;
             BloodController bloodController = b.GetComponent<BloodController>();
@@ -332,7 +332,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
             lastImpactInfo = null;
         }
         if (coll != null) {
-            RectTransform b = Instantiate(blood, coll.collider.transform, false) as RectTransform;
+            RectTransform b = Instantiate(blood, coll.collider.transform, false);
             b.position = coll.contacts.Length > 0 ? coll.contacts[0].point : (Vector2)coll.otherCollider.transform.position;
             b.rotation = Quaternion.identity;
             BloodController bloodController = b.GetComponent<BloodController>();
@@ -348,7 +348,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
     }
     /// <summary> Show headshot sprite on arecher </summary>
     public void headShotTip() {
-        Transform headShot = Instantiate(headShotPrefab, transform, false) as Transform;
+        Transform headShot = Instantiate(headShotPrefab, transform, false);
         RectTransform r = GetComponent<RectTransform>();
         if (archer.transform.localScale.x < 0) {
             headShot.position = r.TransformPoint(new Vector2(r.rect.min.x - 30, r.rect.max.y));
@@ -367,7 +367,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
         destroyComponent(typeof(ShieldController));
         destroyComponent(typeof(FreezeElement));
         if (lastImpactInfo != null) {
-            Vector2 contactPoint = lastImpactInfo.Collider.transform.TransformPoint((Vector2)lastImpactInfo.Collider.GetComponent<RectTransform>().rect.center);
+            Vector2 contactPoint = lastImpactInfo.Collider.transform.TransformPoint(lastImpactInfo.Collider.GetComponent<RectTransform>().rect.center);
             Vector2 contactPointLocal = archer.transform.InverseTransformPoint(contactPoint);
             float hitHeight = (contactPointLocal.y - archer.rectTransform.rect.min.y) / (archer.rectTransform.rect.max.y - archer.rectTransform.rect.min.y);
             Vector2 force = Random.Range(1f, 1.7f) * (lastImpactInfo.Force * 1f + new Vector2(0f, 50f));

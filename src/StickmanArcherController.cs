@@ -342,7 +342,7 @@ public class StickmanArcherController : MonoBehaviour {
 			FuncHingeJoints.RigibodyApart (transform);
 		} else {
 			var prefabTransform = Resources.Load ("JointedStickman", typeof (Transform)) as Transform;
-			FuncHingeJoints.JointedInformation joints = FuncHingeJoints.addJointsContent (prefabTransform, transform, StickmanMass, true);
+			FuncHingeJoints.addJointsContent (prefabTransform, transform, StickmanMass, true);
 			FuncHingeJoints.RigibodyApart (transform);
 		}
 
@@ -467,7 +467,6 @@ public class StickmanArcherController : MonoBehaviour {
 			newArrow.rotation = Quaternion.Euler (0, 0, (angle));
 		}
 
-		Vector3 offset = newArrow.TransformVector (new Vector2 (newArrow.rect.max.x - newArrow.rect.min.x, 0));
 		newArrow.position = point.TransformPoint (point.rect.center) - newArrow.TransformVector (newArrow.rect.center);
 
 		newArrow.gameObject.AddComponent<TriggerEnterExitCallback2D> ().onTriggerEnter.AddListener (OnArrowTriggerEnter);

@@ -22,7 +22,7 @@ public class StickmanArmorUpdate : MonoBehaviour {
 		}
 		ArmorUpdateRegister[] updateRegisters = prefab.GetComponentsInChildren<ArmorUpdateRegister>(true);
 		foreach(ArmorUpdateRegister updateRegister in updateRegisters){
-			Transform clone = Transform.Instantiate(updateRegister.transform, stickman.transform.Find(GetGameObjectPath(updateRegister.transform.parent, prefab.transform)), false) as Transform;
+			Transform clone = Transform.Instantiate(updateRegister.transform, stickman.transform.Find(GetGameObjectPath(updateRegister.transform.parent, prefab.transform)), false);
 			clone.transform.name = updateRegister.transform.name;
 		}
 		stickman.GetComponentInChildren<HealthController>(true).setMaximumHealth(prefab.GetComponentInChildren<HealthController>(true).maximumHealth * healthScale);

@@ -64,8 +64,6 @@ public class StickmanUpdater : MonoBehaviour
 			newStickman.onDie.AddListener(onStickmanDie);
 			newStickman.dieforCoin = dieforCoin;
 
-			HealthController healthController = newStickman.GetComponentInChildren<HealthController>(true);
-
 			updateType(normalType);
 			newStickman.gameObject.SetActive(true);
 
