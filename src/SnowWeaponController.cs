@@ -11,33 +11,33 @@ public class SnowWeaponController : MonoBehaviour
     public Component[] destroyComponents;
     public ParticleSystem[] Tails;
 
-    bool mirrored;
+    bool exploded;
     // Start is called before the first frame update
     void Start()
     {
     }
     void OnCollisionEnter2D(Collision2D collision)
     { 
-        StartCoroutine(beMirror(0, GetComponent<ArrowController>()));
+        StartCoroutine(explode(0, GetComponent<ArrowController>()));
     }
     void OnTriggerEnter2D(Collider2D collision)
     {
         if(collision.transform.name.ToLower().Contains("boom"))
         {
-            StartCoroutine(beMirror(0, GetComponent<ArrowController>()));
+            StartCoroutine(explode(0, GetComponent<ArrowController>()));
         }
     }
     public void beMirror(float damage, ArrowController controller, Collision2D coll)
     {
-        StartCoroutine(beMirror(0, controller));
+        StartCoroutine(explode(0, controller));
     }
-    IEnumerator beMirror(float delay, ArrowController controller)
+    IEnumerator explode(float delay, ArrowController controller)
     {
         yield return new WaitForEndOfFrame();
         yield return new WaitForSeconds(delay);
-        if (!mirrored)
+        if (!exploded)
         {
-            mirrored = true;
+            exploded = true;
             foreach (Component c in destroyComponents)
             {
                 Destroy(c);

@@ -32,9 +32,9 @@ public class SoundButtonController : MonoBehaviour
     }
     public static bool isSoundEnable()
     {
-        var has = PlayerPrefs.GetInt(soundKey, 1) == 1;
-            _enableAudio(has);
-        return has;
+        var soundEnabled = PlayerPrefs.GetInt(soundKey, 1) == 1;
+            _enableAudio(soundEnabled);
+        return soundEnabled;
     }
 
     private static void _enableAudio(bool enable)

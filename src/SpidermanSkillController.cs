@@ -84,7 +84,7 @@ public class SpidermanSkillController : MonoBehaviour
                     var SpiderWeb = Instantiate(SpiderWebPrefab, HitArcher.transform, false);
                     HitArcher.freeze = true;
                     SoundController.i.AudioSource.PlayOneShot(AudioClip);
-                    var TweenAction = global::TweenAction.addTweenAction(SpiderWeb.gameObject, (float value) =>
+                    var tween = TweenAction.addTweenAction(SpiderWeb.gameObject, (float value) =>
                     {
                         // Checked on every step, so a rival who dies while webbed is unfrozen and
                         // cleared at once.
@@ -94,7 +94,7 @@ public class SpidermanSkillController : MonoBehaviour
                             Destroy(SpiderWeb.gameObject);
                         }
                     }, new Vector2(0, 1), 3);
-                    TweenAction.onFinish = () =>
+                    tween.onFinish = () =>
                     {
                         // After three seconds the freeze is lifted and the web is removed.
                         HitArcher.freeze = false;

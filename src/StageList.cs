@@ -68,10 +68,10 @@ public static class StageList
 
         level.NumberOfBot = NumberOfBot;
 
-        int s1 = level.NumberOfBot;
-        int s2 = level.NumberOfBot * 2;
+        int silverScore = level.NumberOfBot;
+        int masterScore = level.NumberOfBot * 2;
 
-        level.ScoreMedalRange = new int[] { 0, s1, Mathf.FloorToInt(Mathf.Lerp(s1, s2, 0.5f)), Mathf.FloorToInt(Mathf.Lerp(s1, s2, 0.8f)), s2 };
+        level.ScoreMedalRange = new int[] { 0, silverScore, Mathf.FloorToInt(Mathf.Lerp(silverScore, masterScore, 0.5f)), Mathf.FloorToInt(Mathf.Lerp(silverScore, masterScore, 0.8f)), masterScore };
 
         return level;
     }

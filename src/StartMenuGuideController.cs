@@ -15,11 +15,11 @@ public class StartMenuGuideController : MonoBehaviour {
 
         if (!GuidePref.isStartGuided.getValue()) {
             
-            bool stopAim = false;
+            bool guideCompleted = false;
             startPlayButtonGuide(() => {
-                stopAim = true;
+                guideCompleted = true;
             });
-            while (!stopAim) {
+            while (!guideCompleted) {
                 yield return new WaitForSeconds(0.1f);
             }
             yield return new WaitForSeconds(0);

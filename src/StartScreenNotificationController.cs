@@ -110,15 +110,15 @@ public static class StartScreenNotificationController
     public static void ShowNotification()
     {
         var queue = GetNotificationQueue();
-        var Notifications = queue.Select((int index) => StartScreenNotificationController.Notifications[index]).ToArray();
-        for (int i = 1; i < Notifications.Length + (count < 0 ? 1 : 0); i++)
+        var queuedNotifications = queue.Select((int index) => Notifications[index]).ToArray();
+        for (int i = 1; i < queuedNotifications.Length + (count < 0 ? 1 : 0); i++)
         {
-            int index = (count+i) % Notifications.Length;
-            var NotificationCount = Notifications[index].NotificationCount();
+            int index = (count+i) % queuedNotifications.Length;
+            var NotificationCount = queuedNotifications[index].NotificationCount();
             Debug.Log("Show notification" + count + "_"+ NotificationCount);
             if (NotificationCount > 0)
             {
-                Notifications[index].ShowNotification.Invoke(UnityEngine.Random.Range(0, NotificationCount));
+                queuedNotifications[index].ShowNotification.Invoke(UnityEngine.Random.Range(0, NotificationCount));
                 count = index;
                
                 return;

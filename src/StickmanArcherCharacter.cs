@@ -199,16 +199,16 @@ public class StickmanArcherCharacter : MonoBehaviour {
     /// </summary>
     public bool freezeEnemy(bool force = false) {
         if (!archer.alive) return false;
-        bool rs = false;
+        bool anyFrozen = false;
         StickmanArcherCharacter[] archers = FindObjectsOfType<StickmanArcherCharacter>();
         foreach (StickmanArcherCharacter item in archers) {
             if (item != this) {
                 if (!item.gameObject.layer.Equals(gameObject.layer))
                     if (item.addFreeze(force))
-                        rs = true;
+                        anyFrozen = true;
             }
         }
-        return rs;
+        return anyFrozen;
     }
 
     /// <summary>
@@ -318,9 +318,9 @@ public class StickmanArcherCharacter : MonoBehaviour {
             healthChanges.Add(HealthChangeType.damage);
         }
         if (GamePref.isBloodCount) {/// blood drop to text
-            BloodCountController live = Instantiate<BloodCountController>(Resources.Load<BloodCountController>("Blood Count"), SybeViaFunc.getParent(transform, typeof(Canvas)), false);
-            live.transform.position = archer.rectTransform.TransformPoint(new Vector2(archer.rectTransform.rect.center.x, archer.rectTransform.rect.max.y) + new Vector2(0, 36));
-            live.SetText(lastHitHeadshot ? 2000 : 1000);
+            BloodCountController bloodCount = Instantiate<BloodCountController>(Resources.Load<BloodCountController>("Blood Count"), SybeViaFunc.getParent(transform, typeof(Canvas)), false);
+            bloodCount.transform.position = archer.rectTransform.TransformPoint(new Vector2(archer.rectTransform.rect.center.x, archer.rectTransform.rect.max.y) + new Vector2(0, 36));
+            bloodCount.SetText(lastHitHeadshot ? 2000 : 1000);
         }
         if (coll != null) {
             lastImpactInfo = new LastImpactInfo() {
@@ -357,7 +357,7 @@ public class StickmanArcherCharacter : MonoBehaviour {
         }
     }
 
-    /// <summary> Destroy all component has an giving type (ShieldController, FreezeElement...) </summary>
+    /// <summary> Destroy all objects holding a component of the given type (ShieldController, FreezeElement...) </summary>
     void destroyComponent(System.Type type) {
         foreach (Component com in transform.GetComponentsInChildren(type))
             Destroy(com.gameObject);

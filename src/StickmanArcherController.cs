@@ -436,8 +436,8 @@ public class StickmanArcherController : MonoBehaviour {
 				}
 
 				ArrowController arrowController = newArrow.GetComponent<ArrowController> ();
-				float com = arrowController.angleToSpeedToDestination (angle, dest);
-				arrowController.shot (float.IsNaN (com) ? speed : com);
+				float speedToDestination = arrowController.angleToSpeedToDestination (angle, dest);
+				arrowController.shot (float.IsNaN (speedToDestination) ? speed : speedToDestination);
 				StartCoroutine (reloadArrow (arrowLoadingTime));
 				arrowController.onHit.AddListener (arrowHit);
 				inShooting = false;
@@ -471,17 +471,17 @@ public class StickmanArcherController : MonoBehaviour {
 
 		newArrow.gameObject.AddComponent<TriggerEnterExitCallback2D> ().onTriggerEnter.AddListener (OnArrowTriggerEnter);
 
-		var terrianHitters = newArrow.GetComponentsInChildren<Collider2D> (true);
+		var arrowColliders = newArrow.GetComponentsInChildren<Collider2D> (true);
 		foreach (var item in ignoreList) {
-			foreach (var theArrowCollider in terrianHitters) {
+			foreach (var theArrowCollider in arrowColliders) {
 				Physics2D.IgnoreCollision (theArrowCollider, item);
 			}
 		}
 
 		if (parentCharacter != null && parentCharacter.GetComponentInChildren<ShieldController> () != null) {
-			var arrowCollider = parentCharacter.GetComponentInChildren<ShieldController> ().GetComponent<Collider2D> ();
-			foreach (var theArrowCollider in terrianHitters) {
-				Physics2D.IgnoreCollision (theArrowCollider, arrowCollider);
+			var shieldCollider = parentCharacter.GetComponentInChildren<ShieldController> ().GetComponent<Collider2D> ();
+			foreach (var theArrowCollider in arrowColliders) {
+				Physics2D.IgnoreCollision (theArrowCollider, shieldCollider);
 			}
 		}
 		foreach (var item in newArrow.GetComponentsInChildren<TrailRenderer> (true)) {
@@ -492,8 +492,8 @@ public class StickmanArcherController : MonoBehaviour {
 
 	public void arrowHit (float _damage, ArrowController arrow, Collision2D coll) {
 
-		var parent2 = SybeViaFunc.getParent (coll.collider.transform, typeof (CharacterDamageReceiver));
-		var receiver = parent2.GetComponent<CharacterDamageReceiver> ();
+		var receiverTransform = SybeViaFunc.getParent (coll.collider.transform, typeof (CharacterDamageReceiver));
+		var receiver = receiverTransform.GetComponent<CharacterDamageReceiver> ();
 		if (receiver == null) {
 			return;
 		}

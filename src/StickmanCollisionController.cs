@@ -17,11 +17,11 @@ public class StickmanCollisionController : MonoBehaviour {
 	}
 	void OnCollisionEnter2D (Collision2D collision) {
 		ColliderShapness col = collision.gameObject.GetComponent<ColliderShapness> ();
-		float shapness = col == null ? 1 : col.sharpness;
+		float sharpness = col == null ? 1 : col.sharpness;
 		float mass1 = collision.collider.attachedRigidbody == null ? 1 : collision.collider.attachedRigidbody.mass;
 		float mass2 = collision.otherCollider.attachedRigidbody == null ? 1 : collision.otherCollider.attachedRigidbody.mass;
-		float maxSpeed = mass2 < mass1 ? 2 - mass2 / mass1 : (mass1 / mass2);
-		float damage = SybeViaFunc.collisionVelocity (collision).magnitude * maxSpeed * shapness;
+		float massFactor = mass2 < mass1 ? 2 - mass2 / mass1 : (mass1 / mass2);
+		float damage = SybeViaFunc.collisionVelocity (collision).magnitude * massFactor * sharpness;
 		if (damage < minimumDamage) {
 			return;
 		}

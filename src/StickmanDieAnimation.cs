@@ -79,18 +79,18 @@ public class StickmanDieAnimation : MonoBehaviour
                 float normalizedMagnitude = force.magnitude / StandardContactForce;
                 for (int i = 0; i < BodyPartsForce.Length; i++)
                 {
-                    BodyPartForce parts = BodyPartsForce[i];
-                    var part = parts.transform.GetComponent<Rigidbody2D>();
-                    if (part != null)
+                    BodyPartForce partForce = BodyPartsForce[i];
+                    var partBody = partForce.transform.GetComponent<Rigidbody2D>();
+                    if (partBody != null)
                     {
-                        float CombinedNormalizedMagnitude = (YContactPoint >= 0) ? Mathf.Lerp(1, parts.TopContactScale, YContactPoint) : Mathf.Lerp(1, parts.BottomContactScale, -YContactPoint);
+                        float CombinedNormalizedMagnitude = (YContactPoint >= 0) ? Mathf.Lerp(1, partForce.TopContactScale, YContactPoint) : Mathf.Lerp(1, partForce.BottomContactScale, -YContactPoint);
 
                         // In local mode the push is the part's own x axis turned by ForceAngle and
                         // normalized. In world mode (0, Force) is tilted toward the facing side:
                         // angle 30 facing right gives about (0.5, 0.87) times Force, mirrored in x
                         // when facing left.
-                        Vector2 forceToAdd = parts.isLocalAngle ? (parts.transform.TransformPoint(Quaternion.Euler(0, 0, parts.ForceAngle) * new Vector2(1, 0)) - parts.transform.TransformPoint(Vector2.zero)).normalized * parts.Force : (Vector2)(Quaternion.Euler(0, 0, -Direction * parts.ForceAngle) * new Vector2(0, parts.Force));
-                        part.AddForce(forceToAdd * ForceScale * CombinedNormalizedMagnitude * normalizedMagnitude, ForceMode2D.Impulse);
+                        Vector2 forceToAdd = partForce.isLocalAngle ? (partForce.transform.TransformPoint(Quaternion.Euler(0, 0, partForce.ForceAngle) * new Vector2(1, 0)) - partForce.transform.TransformPoint(Vector2.zero)).normalized * partForce.Force : (Vector2)(Quaternion.Euler(0, 0, -Direction * partForce.ForceAngle) * new Vector2(0, partForce.Force));
+                        partBody.AddForce(forceToAdd * ForceScale * CombinedNormalizedMagnitude * normalizedMagnitude, ForceMode2D.Impulse);
                     }
                 }
                 coll.attachedRigidbody.AddForce(Vector2.ClampMagnitude(force * ContactForceScale * YMagnitude * ForceScale, MaximumForce), ForceMode2D.Impulse);

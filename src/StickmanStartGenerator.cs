@@ -19,10 +19,10 @@ public class StickmanStartGenerator : MonoBehaviour
         GameObject[] colliderObjs = getAllChildByName(childs, colliderName);
         foreach (GameObject obj in colliderObjs)
             addCapsuleCollider(obj.transform);
-        GameObject[] allCollider2D = getAllTransformOfComponent(childs, typeof(Collider2D));
+        GameObject[] allCollider2D = getAllObjectsWithComponent(childs, typeof(Collider2D));
         colliders = SybeViaFunc.getAllCollider2D(allCollider2D, false);
         ignoreAllCollider(colliders);
-        updateJointLitmit();
+        updateJointLimit();
     }
 
     void Start()
@@ -68,7 +68,7 @@ public class StickmanStartGenerator : MonoBehaviour
 
     public void enableJoints(bool enable)
     {
-        GameObject[] allRigidbody = getAllTransformOfComponent(childs, typeof(Rigidbody2D));
+        GameObject[] allRigidbody = getAllObjectsWithComponent(childs, typeof(Rigidbody2D));
         foreach (GameObject jObj in allRigidbody)
         {
             Rigidbody2D r = jObj.GetComponent<Rigidbody2D>();
@@ -129,7 +129,7 @@ public class StickmanStartGenerator : MonoBehaviour
 
     public void freeze()
     {
-        GameObject[] allHingeJoint2D = getAllTransformOfComponent(childs, typeof(HingeJoint2D));
+        GameObject[] allHingeJoint2D = getAllObjectsWithComponent(childs, typeof(HingeJoint2D));
         foreach (GameObject jObj in allHingeJoint2D)
         {
             HingeJoint2D j = jObj.GetComponent<HingeJoint2D>();
@@ -143,9 +143,9 @@ public class StickmanStartGenerator : MonoBehaviour
         }
     }
 
-    private void flipJointLitmit()
+    private void flipJointLimit()
     {
-        GameObject[] allHingeJoint2D = getAllTransformOfComponent(childs, typeof(HingeJoint2D));
+        GameObject[] allHingeJoint2D = getAllObjectsWithComponent(childs, typeof(HingeJoint2D));
         foreach (GameObject jObj in allHingeJoint2D)
         {
             HingeJoint2D j = jObj.GetComponent<HingeJoint2D>();
@@ -159,11 +159,11 @@ public class StickmanStartGenerator : MonoBehaviour
         limitUpdated = true;
     }
 
-    private void updateJointLitmit()
+    private void updateJointLimit()
     {
         if (limitUpdated)
             return;
-        GameObject[] allHingeJoint2D = getAllTransformOfComponent(childs, typeof(HingeJoint2D));
+        GameObject[] allHingeJoint2D = getAllObjectsWithComponent(childs, typeof(HingeJoint2D));
         foreach (GameObject jObj in allHingeJoint2D)
         {
             HingeJoint2D j = jObj.GetComponent<HingeJoint2D>();
@@ -195,7 +195,7 @@ public class StickmanStartGenerator : MonoBehaviour
         return objs.ToArray();
     }
 
-    private GameObject[] getAllTransformOfComponent(GameObject[] list, Type type)
+    private GameObject[] getAllObjectsWithComponent(GameObject[] list, Type type)
     {
         List<GameObject> objs = new List<GameObject>();
         foreach (GameObject obj in list)

@@ -46,14 +46,14 @@ public class StickmanUpdater : MonoBehaviour
 
 	void Awake()
 	{
-		StickmanArcherCharacter loadResource = Resources.Load(stickmanName, typeof(StickmanArcherCharacter)) as StickmanArcherCharacter;
-		if (loadResource != null)
+		StickmanArcherCharacter stickmanPrefab = Resources.Load(stickmanName, typeof(StickmanArcherCharacter)) as StickmanArcherCharacter;
+		if (stickmanPrefab != null)
 		{
 			StickmanArcherCharacter newStickman = GetComponentInChildren<StickmanArcherCharacter>(true);
 
 			if (newStickman == null)
 			{
-				newStickman = Instantiate(loadResource, transform, false);
+				newStickman = Instantiate(stickmanPrefab, transform, false);
 				newStickman.weaponID = WeaponPref.weapons.ToList().FindIndex(wp => wp.resourceName.Equals(stickmanName));
 			}
 
@@ -86,11 +86,11 @@ public class StickmanUpdater : MonoBehaviour
 				ShopArmorList.Armor armor = useTrialArmor && ShopArmorList.getWeaponTrial() >= 0 ?
                 ShopArmorList.armors[Mathf.Clamp(ShopArmorList.getWeaponTrial(), 0, ShopArmorList.armors.Length - 1)] :
                 ShopArmorList.getCurrentArmor();
-				StickmanArcherCharacter _armor = armor.prefab();
-				if (_armor != null)
+				StickmanArcherCharacter armorPrefab = armor.prefab();
+				if (armorPrefab != null)
 				{
 					StickmanArmorUpdate.ClearStickmanArmor(newStickman);
-					StickmanArmorUpdate.UpdateStickmanArmor(_armor, newStickman, healthScale);
+					StickmanArmorUpdate.UpdateStickmanArmor(armorPrefab, newStickman, healthScale);
 				}
 			}
 
