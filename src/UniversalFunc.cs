@@ -44,7 +44,7 @@ public class UniversalFunc{
 	{
 		// The constant converts radians to degrees, so a vector (0, 1) with offset 0 gives a 90
 		// degree rotation about Z.
-		float ro = offset + Mathf.Atan2(vector.y, vector.x) * 57.29578f ;
+		float ro = offset + Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg ;
 		return Quaternion.AngleAxis(ro, Vector3.forward);
 	}
 
@@ -55,11 +55,11 @@ public class UniversalFunc{
 		{
 			// Atan2 is taken with x and y swapped, giving a clockwise angle from +Y; for negative
 			// x this is negative and is shifted into 180..360.
-			angle = 360 - (Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f * -1);
+			angle = 360 - (Mathf.Atan2(p_vector2.x, p_vector2.y) * Mathf.Rad2Deg * -1);
 		}
 		else
 		{
-			angle = Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f;
+			angle = Mathf.Atan2(p_vector2.x, p_vector2.y) * Mathf.Rad2Deg;
 		}
 		// Subtracting 90 and negating turns that into a counter-clockwise angle from +X: (1,0)
 		// gives 0, (0,1) gives 90, (-1,0) gives 180.
