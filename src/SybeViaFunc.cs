@@ -70,8 +70,7 @@ public class SybeViaFunc {
 	public static T InstantiatePopup<T>(string resourceName) where T : UnityEngine.Object
 	{
 		Canvas prentCanvas = UnityEngine.Object.FindObjectsOfType<Canvas> ().OrderBy (canvas => { return canvas.sortingOrder; }).LastOrDefault ();
-		T result = UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),prentCanvas.transform,false);
-		return result;
+		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),prentCanvas.transform,false);
 	}
 
 	/// <summary>
@@ -84,8 +83,7 @@ public class SybeViaFunc {
 			return canvas.sortingOrder;
 		}).LastOrDefault ();
 		RectTransformResizeByAds parent = prentCanvas.GetComponentInChildren<RectTransformResizeByAds> ();
-		T result = UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),(parent == null)? prentCanvas.transform : parent.transform,false);
-		return result;
+		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),(parent == null)? prentCanvas.transform : parent.transform,false);
 	}
 
 	/// <summary>

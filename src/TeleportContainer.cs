@@ -28,7 +28,7 @@ public class TeleportContainer : MonoBehaviour
         if (moveFrom)
         {
             Vector2 diffPosition = this.from.transform.position - this.transform.position;
-            this.transform.Translate((Vector3)Vector2.ClampMagnitude(diffPosition, this.fromSpeed * deltaTime), Space.World);
+            this.transform.Translate(Vector2.ClampMagnitude(diffPosition, this.fromSpeed * deltaTime), Space.World);
             if (diffPosition.magnitude <= 0.01f)
             {
                 switchStation();

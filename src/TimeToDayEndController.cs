@@ -23,7 +23,6 @@ public class TimeToDayEndController : MonoBehaviour {
 		System.DateTime now = System.DateTime.Now;
 		System.TimeSpan time = deadline.Subtract (now);
 
-		string timeStr = string.Format ("{0:D}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
-		text.text = timeStr;
+		text.text = string.Format ("{0:D}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
 	}
 }

@@ -132,7 +132,6 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour {
         Vector3 archerHalfArea = archerRectTransform.TransformVector(archerRectTransform.rect.size / 2);
         Vector3 pos1 = rectTransform.TransformPoint(rectTransform.rect.min) + new Vector3(archerHalfArea.x, 0);
         Vector3 pos2 = rectTransform.TransformPoint(rectTransform.rect.max) - new Vector3(archerHalfArea.x, archerHalfArea.y * 2);
-        Vector2 randomPos = new Vector2(Random.Range(pos1.x, pos2.x), Random.Range(pos1.y, pos2.y));
-        return randomPos;
+        return new Vector2(Random.Range(pos1.x, pos2.x), Random.Range(pos1.y, pos2.y));
     }
 }

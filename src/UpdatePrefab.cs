@@ -46,7 +46,6 @@ public class UpdatePrefab : MonoBehaviour {
                 prefabRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect.height);
                 prefabRectTransform.position = transform.position;
                 prefabRectTransform.localRotation = transform.localRotation;
-                Vector2 thisPos = thisRectTransform.position;
 
                 Vector2 thisPivot = thisRectTransform.pivot;
                 Vector2 prefabPivot = prefabRectTransform.pivot;
