@@ -41,9 +41,9 @@ public class SuperDamageGuideController : MonoBehaviour {
         player.onShootable.AddListener(playerShootAction);
         superDamageGuideView.gameObject.SetActive(true);
     }
-    IEnumerator workUntil(Func<bool> action)
+    IEnumerator workUntil(Func<bool> condition)
     {
-        while (!action())
+        while (!condition())
         {
             yield return new WaitForSeconds(0.1f);
         }

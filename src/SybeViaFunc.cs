@@ -41,8 +41,8 @@ public class SybeViaFunc {
 	/// where rect is defined.
 	/// </summary>
 	public static bool pointInRectransform(Vector2 point, RectTransform transform) {
-		Vector2 worldpoint = transform.InverseTransformPoint(point);
-		return transform.rect.Contains(worldpoint);
+		Vector2 localPoint = transform.InverseTransformPoint(point);
+		return transform.rect.Contains(localPoint);
 	}
 
 	/// <summary>
@@ -69,8 +69,8 @@ public class SybeViaFunc {
 	/// </summary>
 	public static T InstantiatePopup<T>(string resourceName) where T : UnityEngine.Object
 	{
-		Canvas prentCanvas = UnityEngine.Object.FindObjectsOfType<Canvas> ().OrderBy (canvas => { return canvas.sortingOrder; }).LastOrDefault ();
-		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),prentCanvas.transform,false);
+		Canvas parentCanvas = UnityEngine.Object.FindObjectsOfType<Canvas> ().OrderBy (canvas => { return canvas.sortingOrder; }).LastOrDefault ();
+		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),parentCanvas.transform,false);
 	}
 
 	/// <summary>
@@ -79,11 +79,11 @@ public class SybeViaFunc {
 	/// </summary>
 	public static T InstantiatePopupAdsSize<T> (string resourceName) where T: UnityEngine.Object
 	{
-		Canvas prentCanvas = UnityEngine.Object.FindObjectsOfType<Canvas> ().OrderBy (canvas => {
+		Canvas parentCanvas = UnityEngine.Object.FindObjectsOfType<Canvas> ().OrderBy (canvas => {
 			return canvas.sortingOrder;
 		}).LastOrDefault ();
-		RectTransformResizeByAds parent = prentCanvas.GetComponentInChildren<RectTransformResizeByAds> ();
-		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),(parent == null)? prentCanvas.transform : parent.transform,false);
+		RectTransformResizeByAds parent = parentCanvas.GetComponentInChildren<RectTransformResizeByAds> ();
+		return UnityEngine.Object.Instantiate (Resources.Load<T>(resourceName),(parent == null)? parentCanvas.transform : parent.transform,false);
 	}
 
 	/// <summary>
@@ -213,12 +213,12 @@ public class SybeViaFunc {
 	/// </summary>
 	public static Transform getParent(Transform transform,Type type)
 	{
-		Transform tranform = transform;
-		while (tranform.parent != null) {
-			if (tranform.parent.gameObject.GetComponent (type) != null) {
-				return tranform.parent;
+		Transform current = transform;
+		while (current.parent != null) {
+			if (current.parent.gameObject.GetComponent (type) != null) {
+				return current.parent;
 			}
-			tranform = tranform.parent;
+			current = current.parent;
 		}
 		return transform;
 	}
@@ -230,14 +230,14 @@ public class SybeViaFunc {
 	public static Transform [] getParents(Transform transform,Type clampType = null)
 	{
 		List <Transform> results = new List<Transform> ();
-		Transform tranform = transform;
-		results.Add (tranform);
-		while (tranform.parent != null) {
-			results.Add (tranform.parent);
-			if (clampType != null && tranform.parent.gameObject.GetComponent (clampType) != null) {
+		Transform current = transform;
+		results.Add (current);
+		while (current.parent != null) {
+			results.Add (current.parent);
+			if (clampType != null && current.parent.gameObject.GetComponent (clampType) != null) {
 				return results.ToArray ();
 			}
-			tranform = tranform.parent;
+			current = current.parent;
 		}
 		return results.ToArray ();
 	}

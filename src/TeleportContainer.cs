@@ -63,8 +63,8 @@ public class TeleportContainer : MonoBehaviour
         {
             co.enabled = enable;
         }
-        var rigibodies = transform.GetComponentsInChildren<Rigidbody2D>(true);
-        foreach (Rigidbody2D co in rigibodies)
+        var rigidbodies = transform.GetComponentsInChildren<Rigidbody2D>(true);
+        foreach (Rigidbody2D co in rigidbodies)
         {
             co.simulated = enable;
         }

@@ -21,8 +21,8 @@ public class TrialCharacterGameCompleteController : MonoBehaviour
     void Start()
     {
         ShopArmorList.Armor armor = ShopArmorList.armors[TrialSceneController.armorID];
-        var CharacterAnimainitonImage = Instantiate(armor.getAnimationImage(), CharacterAnimationImage, false);
-        CharacterAnimainitonImage.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
+        var animationImage = Instantiate(armor.getAnimationImage(), CharacterAnimationImage, false);
+        animationImage.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
 
         UpdateUI();
     }

@@ -109,17 +109,17 @@ public class TrialSceneController : MonoBehaviour {
     /// the last.
     /// </summary>
     IEnumerator addShield(StickmanArcherCharacter archer) {
-        var shieldDelay = 5f;
-        archer.addShield(true, true, shieldDelay);
+        var shieldDuration = 5f;
+        archer.addShield(true, true, shieldDuration);
         yield return new WaitForSeconds(.1f);
         yield return new WaitForEndOfFrame();
-        archer.addShield(true, true, shieldDelay);
+        archer.addShield(true, true, shieldDuration);
         yield return new WaitForSeconds(.1f);
         yield return new WaitForEndOfFrame();
-        archer.addShield(true, true, shieldDelay);
+        archer.addShield(true, true, shieldDuration);
         yield return new WaitForSeconds(.1f);
         yield return new WaitForEndOfFrame();
-        archer.addShield(true, true, shieldDelay);
+        archer.addShield(true, true, shieldDuration);
     }
 
     void Start() {
@@ -353,15 +353,15 @@ public class TrialSceneController : MonoBehaviour {
         var newAuto = cloneSpawner(oldAuto);
         newAuto.transform.SetParent(twoAuto);
         var clone = Instantiate(newAuto.transform, newAuto.transform.parent, false).GetComponent<AutomaticSpawnController>();
-        var newAreaX = twoAuto.GetChild(0).GetComponent<RectTransform>();
-        var clonedAreaX = twoAuto.GetChild(1).GetComponent<RectTransform>();
-        updateSameSize(clonedAreaX, newAuto.transform);
-        updateSameSize(newAreaX, clone.transform);
+        var cloneArea = twoAuto.GetChild(0).GetComponent<RectTransform>();
+        var newAutoArea = twoAuto.GetChild(1).GetComponent<RectTransform>();
+        updateSameSize(newAutoArea, newAuto.transform);
+        updateSameSize(cloneArea, clone.transform);
         twoAuto.name += "[Updated]";
         Destroy(oldAuto.gameObject, 10);
         Destroy(oldAuto);
-        Destroy(newAreaX.gameObject);
-        Destroy(clonedAreaX.gameObject);
+        Destroy(cloneArea.gameObject);
+        Destroy(newAutoArea.gameObject);
     }
 
     /// <summary>

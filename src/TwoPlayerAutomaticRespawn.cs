@@ -28,21 +28,21 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour {
         stickmanTypes = new int[childs.Length];
         // Owned weapons are listed in a fixed order (0, 4, 2, 1, 5, 3, 6, 7), not in index order,
         // and this list sets the cycle order for respawns.
-        var stickManList = new System.Collections.Generic.List<WeaponPref.WeaponProperty>();
-        if(WeaponPref.weapons[0].isTakeOwn()) stickManList.Add(WeaponPref.weapons[0]);
-        if(WeaponPref.weapons[4].isTakeOwn()) stickManList.Add(WeaponPref.weapons[4]);
-        if(WeaponPref.weapons[2].isTakeOwn()) stickManList.Add(WeaponPref.weapons[2]);
-        if(WeaponPref.weapons[1].isTakeOwn()) stickManList.Add(WeaponPref.weapons[1]);
-        if(WeaponPref.weapons[5].isTakeOwn()) stickManList.Add(WeaponPref.weapons[5]);
-        if(WeaponPref.weapons[3].isTakeOwn()) stickManList.Add(WeaponPref.weapons[3]);
-        if(WeaponPref.weapons[6].isTakeOwn()) stickManList.Add(WeaponPref.weapons[6]);
-        if(WeaponPref.weapons[7].isTakeOwn()) stickManList.Add(WeaponPref.weapons[7]);
-        stickmanResourcesName = stickManList.Select(x => x.resourceName).ToArray();
+        var ownedWeapons = new System.Collections.Generic.List<WeaponPref.WeaponProperty>();
+        if(WeaponPref.weapons[0].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[0]);
+        if(WeaponPref.weapons[4].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[4]);
+        if(WeaponPref.weapons[2].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[2]);
+        if(WeaponPref.weapons[1].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[1]);
+        if(WeaponPref.weapons[5].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[5]);
+        if(WeaponPref.weapons[3].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[3]);
+        if(WeaponPref.weapons[6].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[6]);
+        if(WeaponPref.weapons[7].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[7]);
+        stickmanResourcesName = ownedWeapons.Select(x => x.resourceName).ToArray();
         var firstWeaponIndex = 0;
         // The loop keeps overwriting, so the start index is the last active weapon in that order,
         // or 0 when none is active.
-        for(int i = 0; i < stickManList.Count; i++) {
-            if(stickManList[i].isActive()) firstWeaponIndex = i;
+        for(int i = 0; i < ownedWeapons.Count; i++) {
+            if(ownedWeapons[i].isActive()) firstWeaponIndex = i;
         }
         for(int i = 0; i < childs.Length; i++) {
             stickmanTypes[i] = firstWeaponIndex;

@@ -63,14 +63,14 @@ public class VideoRewardController : MonoBehaviour
         }
         var itemArray = items.OrderBy(item => item.subID).ToArray();
 
-        float randon = Random.Range(1f, 2f);
+        float randomScale = Random.Range(1f, 2f);
         var item1 = itemArray[0];
         var item2 = itemArray[1];
         var randomValues = randomValue(3);
 
-        var number1 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3, randomValues[0] * randon));
-        var number2 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3, randomValues[1] * randon));
-        var numberofcoin = (Mathf.CeilToInt(Mathf.Lerp(0.001f, 2f, randomValues[2] * randon))) * 100;
+        var number1 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3, randomValues[0] * randomScale));
+        var number2 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3, randomValues[1] * randomScale));
+        var numberofcoin = (Mathf.CeilToInt(Mathf.Lerp(0.001f, 2f, randomValues[2] * randomScale))) * 100;
 
 
         item1.collectNumber = number1;
@@ -85,15 +85,15 @@ public class VideoRewardController : MonoBehaviour
     private float[] randomValue(int length)
     {
         var result = new float[length];
-        float count = 0;
+        float sum = 0;
         for (int i = 0; i < length; i++)
         {
             result[i] = Random.Range(0f, 1f);
-            count += result[i];
+            sum += result[i];
         }
         for (int i = 0; i < length; i++)
         {
-            result[i] = result[i] / count;
+            result[i] = result[i] / sum;
         }
         return result;
     }
