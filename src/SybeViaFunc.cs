@@ -19,8 +19,8 @@ using System.IO;
 public class SybeViaFunc {
 
 	/// <summary>
-	/// Objects inactive in the hierarchy are dropped, and an object carrying several of the listed
-	/// tags is added once per matching tag.
+	/// Objects inactive in the hierarchy are dropped, and an object is added once for each time
+	/// its tag appears in the list.
 	/// </summary>
 	public static GameObject[] getAllGameObjectbyTags(string[] tags)
 	{

@@ -60,8 +60,8 @@ public class TrialSceneController : MonoBehaviour {
     /// <summary>
     /// Sets playerAlive and playing, then returns without spawning if a live archer already exists.
     /// Otherwise it clones the inactive playerPrefab in place, with the same parent and sibling
-    /// index so draw order matches. It names the clone after the chosen weapon, wires its death to
-    /// onPlayerDie and activates it.
+    /// index so draw order matches. It sets StickmanUpdater.stickmanName, the stickman resource to
+    /// load, to the chosen weapon's resourceName, wires its death to onPlayerDie and activates it.
     /// </summary>
     void generatePlayer() {
         playerAlive = true;

@@ -80,7 +80,7 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour {
             GameObject.Destroy(newStickman.gameObject, 3);
         });
 
-        // Every object in the new stickman is moved to layer 13 for 0.5 s, then back to its own
+        // Every descendant of the new stickman is moved to layer 13 for 0.5 s, then back to its own
         // layer.
         var allChild = SybeViaFunc.getAllChildren(newStickman.gameObject);
         newStickman.gameObject.SetActive(true);
