@@ -24,7 +24,7 @@ public static class VideoRewardAds
         }
 
         bool earned = false;
-        EventHandler<EventArgs> onEarned = (sender, args) => earned = true;
+        EventHandler<Reward> onEarned = (sender, args) => earned = true;
         EventHandler<EventArgs> onClosed = null;
         onClosed = (sender, args) =>
         {

@@ -54,11 +54,15 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    /// <summary>The reward a rewarded ad credits; the game reads nothing of it.</summary>
+    public class Reward : EventArgs { }
+
     public class RewardedAd : Ad
     {
         public static int shownCount;
 
-        public event EventHandler<EventArgs> OnUserEarnedReward, OnAdClosed;
+        public event EventHandler<Reward> OnUserEarnedReward;
+        public event EventHandler<EventArgs> OnAdClosed;
 
         public RewardedAd(string adUnitId) : base(adUnitId) { }
 
@@ -67,7 +71,7 @@ namespace GoogleMobileAds.Api
             if (!UseLoaded()) return;
             shownCount++;
             Debug.Log("Rewarded ad " + adUnitId + " watched");
-            OnUserEarnedReward?.Invoke(this, EventArgs.Empty);
+            OnUserEarnedReward?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
