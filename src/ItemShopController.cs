@@ -70,11 +70,7 @@ public class ItemShopController : MonoBehaviour
 
     void notEnoughCoin()
     {
-        CoinViewController[] list = FindObjectsOfType<CoinViewController>();
-        foreach (CoinViewController coin in list)
-        {
-            iTween.ShakePosition(coin.gameObject, new Vector2(8, 8), 0.5f);
-        }
+        CoinViewController.NotEnoughCoinAll();
     }
 
     void updateCoinUI()
