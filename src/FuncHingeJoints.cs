@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static class FuncHingeJoints
 {
-    public class JointedInformation { }
-
     // The parts of one stickman never collide with each other.
     public static void IgnoreColliderAll(Transform transform)
     {
@@ -34,7 +32,7 @@ public static class FuncHingeJoints
 
     // Gives the parts of transform the bodies and hinges of the parts of the same name in prefab,
     // each body's mass scaled by mass; connected anchors are configured from the current pose.
-    public static JointedInformation addJointsContent(Transform prefab, Transform transform, float mass, bool ignoreCollider)
+    public static void addJointsContent(Transform prefab, Transform transform, float mass, bool ignoreCollider)
     {
         GameObject[] parts = SybeViaFunc.getAllChildren(transform.gameObject);
         List<Rigidbody2D> rigidbodies = new List<Rigidbody2D>();
@@ -77,7 +75,5 @@ public static class FuncHingeJoints
         {
             IgnoreColliderAll(transform);
         }
-
-        return new JointedInformation();
     }
 }
